@@ -1,6 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
-using BLL_ZEKSClient;
+using BLL_MELRONIXClient;
 
 namespace DalroVia
 {
