@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Input;
 using MelronixComponents;
 using MelronixComponents.MelronixFormulas;
-using MELRONIXProClient;
 using Window = System.Windows.Window;
 using Point = System.Windows.Point;
 using System.Text.RegularExpressions;
