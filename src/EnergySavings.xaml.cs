@@ -7,7 +7,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Data;
 using System.IO;
-using PreLoadingDataXML;
 using System.Text.RegularExpressions;
 using MelronixComponents;
 using System.Printing;
@@ -2893,7 +2892,7 @@ namespace DalroVia
                     filename = dlg.FileName;
                     outputDocument.Save(filename);
                     // Opens the saved file with the program registered for .pdf.
-                    System.Diagnostics.Process.Start(filename);
+                    System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(filename) { UseShellExecute = true });
                 }
                 gcGlobalConfiguration.SendLogs("End of Generate_PDF function");
             }

@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.IO;
 
 namespace BLL_MELRONIXClient
 {
@@ -16,5 +18,23 @@ namespace BLL_MELRONIXClient
         {
             this.strLoggerPath = strLoggerPath;
         }
+
+        #region XML
+
+        /// <summary>
+        /// Loads an XML file into a DataSet with the schema inferred from the file (string
+        /// columns). A missing file gives an empty DataSet.
+        /// </summary>
+        public DataSet GetDataSetFromXML(string strXmlFilePath)
+        {
+            DataSet dsXml = new DataSet();
+            if (File.Exists(strXmlFilePath))
+            {
+                dsXml.ReadXml(strXmlFilePath);
+            }
+            return dsXml;
+        }
+
+        #endregion
     }
 }
