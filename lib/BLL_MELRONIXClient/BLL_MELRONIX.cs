@@ -111,7 +111,7 @@ namespace BLL_MELRONIXClient
         public DataTable DistinctOEID(string strConnectionString, int intModelId)
         {
             return GetDataTable(strConnectionString,
-                "SELECT DISTINCT t.OptionalEquipmentTypeID AS [Type], t.OptionalEquipmentTypeID AS OptionalEquipmentTypeID, t.OptionalEquipmentType AS OptionalEquipmentType " +
+                "SELECT DISTINCT t.OptionalEquipmentTypeID AS [Type], t.OptionalEquipmentTypeID, t.OptionalEquipmentType " +
                 "FROM OptionalEquipment AS o INNER JOIN OptionalEquipmentType AS t ON t.OptionalEquipmentTypeID = o.OptionalEquipmentTypeID " +
                 "WHERE o.ProdID = ? ORDER BY t.OptionalEquipmentTypeID",
                 intModelId);
