@@ -7,7 +7,7 @@ namespace BLL_MELRONIXClient
     /// Finds the product-database updates: the date of the last update applied and the remote
     /// files that are newer than it.
     /// </summary>
-    public class DBSynchronizer
+    public partial class DBSynchronizer
     {
         #region Variables
         private string strConnectionString;
