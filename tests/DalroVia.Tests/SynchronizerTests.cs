@@ -28,7 +28,7 @@ namespace DalroVia.Tests
             tlFree.Start();
             int intPort = ((IPEndPoint)tlFree.LocalEndpoint).Port;
             tlFree.Stop();
-            strHost = "ftp://127.0.0.1:" + intPort;
+            strHost = "ftp://127.0.0.1:" + intPort + "/";
             prcServer = Process.Start(new ProcessStartInfo("/usr/bin/python3",
                 "-m pyftpdlib -i 127.0.0.1 -p " + intPort + " -w -u " + strUser + " -P " + strPass + " -d \"" + strFolder + "\"")
                 { RedirectStandardError = true, RedirectStandardOutput = true });
@@ -84,13 +84,13 @@ namespace DalroVia.Tests
             RemoteFile("List/Document/old image.jpg", "old", dtLastUpdate.AddSeconds(-5));
             RemoteFile("List/Document/Sub/new image.jpg", "new", dtLastUpdate.AddDays(3));
             RemoteFile("List/readme.txt", "old", dtLastUpdate.AddYears(-2));
-            string strHost = ftpSite.strHost + "/List";
+            string strHost = ftpSite.strHost + "List/";
 
             List<string> lstFiles = new DBSynchronizer("", strLocal, "").DownLoadFile(strHost, "", strLocal,
                 FtpSiteFixture.strUser, FtpSiteFixture.strPass, dtLastUpdate);
 
             lstFiles.Sort(StringComparer.Ordinal);
-            Assert.Equal(new[] { strHost + "/DB/MELRONIX.mdb", strHost + "/Document/Sub/new image.jpg" }, lstFiles);
+            Assert.Equal(new[] { strHost + "DB/MELRONIX.mdb", strHost + "Document/Sub/new image.jpg" }, lstFiles);
         }
 
         [Fact]
@@ -100,7 +100,7 @@ namespace DalroVia.Tests
             string strLocalFile = Path.Combine(strLocal, "MELRONIX.mdb");
             File.WriteAllText(strLocalFile, "an older and longer copy of the database");
 
-            new FTPHelper().DownloadFiles(strLocalFile, ftpSite.strHost + "/Get/DB/MELRONIX.mdb", ftpSite.strHost,
+            new FTPHelper().DownloadFiles(strLocalFile, ftpSite.strHost + "Get/DB/MELRONIX.mdb", ftpSite.strHost,
                 FtpSiteFixture.strUser, FtpSiteFixture.strPass);
 
             Assert.Equal("the new database", File.ReadAllText(strLocalFile));
@@ -112,7 +112,7 @@ namespace DalroVia.Tests
             string strLocalFile = Path.Combine(strLocal, "MELRONIX.mdb");
             File.WriteAllText(strLocalFile, "old");
 
-            Assert.Throws<WebException>(() => new FTPHelper().DownloadFiles(strLocalFile, ftpSite.strHost + "/Get/missing.mdb",
+            Assert.Throws<WebException>(() => new FTPHelper().DownloadFiles(strLocalFile, ftpSite.strHost + "Get/missing.mdb",
                 ftpSite.strHost, FtpSiteFixture.strUser, FtpSiteFixture.strPass));
             Assert.Equal("old", File.ReadAllText(strLocalFile));
         }
@@ -136,7 +136,7 @@ namespace DalroVia.Tests
             string strLog = Path.Combine(strLocal, "Log.txt");
             File.WriteAllText(strLog, "text");
 
-            Assert.Throws<WebException>(() => new FTPHelper().SendLogs(strLog, ftpSite.strHost + "/Log.txt", FtpSiteFixture.strUser, "wrong"));
+            Assert.Throws<WebException>(() => new FTPHelper().SendLogs(strLog, ftpSite.strHost + "Log.txt", FtpSiteFixture.strUser, "wrong"));
         }
     }
 }
