@@ -330,7 +330,7 @@ namespace DalroVia
             try
             {
                 gcGlobalConfiguration.SendLogs("Start of CreateRemoveXMLNode");
-                xmldoc.Descendants("Item").Where(p => p.Value == strItemNumber).Remove();
+                xmldoc.Descendants("Item").Where(p => (string)p.Element("Element") == strItemNumber).Remove();
 
                 XElement parentElement = xmldoc.Element("Item" + strItemNumber);
 
@@ -820,7 +820,7 @@ namespace DalroVia
                 if (File.Exists(strTmpMELRONIXFile))
                 {
                     xml = XDocument.Load(strTmpMELRONIXFile);
-                    xml.Descendants("Item").Where(p => p.Value == iCountItemToBeDeleted.ToString()).Remove();
+                    xml.Descendants("Item").Where(p => (string)p.Element("Element") == iCountItemToBeDeleted.ToString()).Remove();
                     xml.Save(strTmpMELRONIXFile);
 
                     // Update Quoation File for Renumbering along the changes

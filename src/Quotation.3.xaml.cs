@@ -10,7 +10,6 @@ using MelronixComponents;
 using BLL_MELRONIXClient;
 using MELRONIXStructure;
 using System.Windows.Threading;
-using DalroVia.Error_Module;
 using System.Globalization;
 using System.Data.Sql;
 using System.Windows.Xps.Packaging;
@@ -21,7 +20,6 @@ using System.Windows.Input;
 using System.Security.Cryptography;
 using System.Drawing;
 using System.Windows.Xps.Serialization;
-using System.Deployment.Application;
 using System.Windows.Documents;
 using System.Data.SqlClient;
 using System.DirectoryServices.AccountManagement;
@@ -216,8 +214,7 @@ namespace DalroVia
         }
 
         /// <summary>
-        /// Fills the customer, product and optional-equipment controls for one item. The sizing
-        /// fields are always read from the first row of dtItem, whatever strItemNo is.
+        /// Fills the customer, product, optional-equipment and sizing controls for item strItemNo.
         /// </summary>
         private void OpenQuotationItem(DataTable dtItem, DataTable dtOptEquip, DataTable dtOptEquipMapping, string strItemNo, DataTable dtMasterData)
         {
@@ -484,13 +481,14 @@ namespace DalroVia
                 txtInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
                 txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
                 
-                if (txtFlow != null) txtFlow.Text = dtItem.Rows[0]["Flow"].ToString();
-                if (txtInletTemp != null) txtInletTemp.Text = dtItem.Rows[0]["InletPressure"].ToString();
-                if (txtInletPressure != null) txtInletPressure.Text = dtItem.Rows[0]["InletTemp"].ToString();
-                if (txtAmbientTemp != null) txtAmbientTemp.Text = dtItem.Rows[0]["AmbientAirTemp"].ToString();
-                if (txtPressureDrop != null) txtPressureDrop.Text = dtItem.Rows[0]["PressureDrop"].ToString();
-                if (txtPurgeRate != null) txtPurgeRate.Text = dtItem.Rows[0]["PurgeRate"].ToString();
-                if (txtOutletflow != null) txtOutletflow.Text = dtItem.Rows[0]["OutletFlow"].ToString();
+                DataRow drSizing = dtItem.Select("Element=" + strItemNo)[0];
+                if (txtFlow != null) txtFlow.Text = drSizing["Flow"].ToString();
+                if (txtInletTemp != null) txtInletTemp.Text = drSizing["InletTemp"].ToString();
+                if (txtInletPressure != null) txtInletPressure.Text = drSizing["InletPressure"].ToString();
+                if (txtAmbientTemp != null) txtAmbientTemp.Text = drSizing["AmbientAirTemp"].ToString();
+                if (txtPressureDrop != null) txtPressureDrop.Text = drSizing["PressureDrop"].ToString();
+                if (txtPurgeRate != null) txtPurgeRate.Text = drSizing["PurgeRate"].ToString();
+                if (txtOutletflow != null) txtOutletflow.Text = drSizing["OutletFlow"].ToString();
                
                 #endregion
                 gcGlobalConfiguration.SendLogs("End of open quotation item function");

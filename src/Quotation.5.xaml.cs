@@ -9,7 +9,6 @@ using System.Linq;
 using System.Windows.Media.Effects;
 using System.Data;
 using System.Net.Mail;
-using System.Deployment.Application;
 
 using PDF = iTextSharp.text;
 using iTextSharp.text.pdf;

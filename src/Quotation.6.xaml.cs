@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using ZeksComponents;
+using MelronixComponents;
 
 namespace DalroVia
 {
@@ -85,14 +85,15 @@ namespace DalroVia
                 if (dlgSaveQuotation.ShowDialog() == true)
                 {
                     strSaveAsFile = dlgSaveQuotation.FileName;
-                    // Save As copies the working file strTmpZEKSFile to the chosen path,
-                    // overwriting any existing file. This method does not write the form contents
-                    // itself.
-                    File.Copy(strTmpZEKSFile, strSaveAsFile, true);
+                    // The item on screen is written to the working file strTmpMELRONIXFile first, as
+                    // Save does; the file is then copied to the chosen path, overwriting any
+                    // existing file.
+                    ManipulateQuoteXML(GetSelectedItemNo().ToString(), "S");
+                    File.Copy(strTmpMELRONIXFile, strSaveAsFile, true);
 
                     // The saved path, title and dirty flag change only after the copy succeeds. A
                     // failed copy is logged and leaves them as they were.
-                    this.strSavedZEKSFile = strSaveAsFile;
+                    this.strSavedMELRONIXFile = strSaveAsFile;
                     Title = Path.GetFileNameWithoutExtension(strSaveAsFile);
                     this.blDirtyBit = false;
 
@@ -171,7 +172,7 @@ namespace DalroVia
                     object[] selectedItem = (object[])e.AddedItems;
                     if (selectedItem != null)
                     {
-                        var _optEquipment = (ZEKSStructure.cOptEquipment)selectedItem[0];
+                        var _optEquipment = (MELRONIXStructure.cOptEquipment)selectedItem[0];
                         if (_optEquipment != null)
                         {
                             iniOEID = (int)_optEquipment.GetType().GetProperty("OEId").GetValue(_optEquipment, null);
@@ -231,8 +232,8 @@ namespace DalroVia
                     if (blIncExlItem == false)
                     {
                         blIncExlItem = true;
-                        ZEKSStructure.cOptEquipment oOptEqu = null;
-                        dtEncExl = this.BLL_ZEKS.OptionalEquipIncExl(this.gcGlobalConfiguration.strConnectionString, iniSelectedModelId, iniOEID);
+                        MELRONIXStructure.cOptEquipment oOptEqu = null;
+                        dtEncExl = this.BLL_MELRONIX.OptionalEquipIncExl(this.gcGlobalConfiguration.strConnectionString, iniSelectedModelId, iniOEID);
                         if (dtEncExl.Rows.Count > 0)
                         {
                             dtrow = dtEncExl.Select("OEId = " + iniOEID);
@@ -298,7 +299,7 @@ namespace DalroVia
                     object[] selectedItem = (object[])e.RemovedItems;
                     if (selectedItem != null)
                     {
-                        var _optEquipment = (ZEKSStructure.cOptEquipment)selectedItem[0];
+                        var _optEquipment = (MELRONIXStructure.cOptEquipment)selectedItem[0];
                         if (_optEquipment != null)
                         {
                             iniOEID = (int)_optEquipment.GetType().GetProperty("OEId").GetValue(_optEquipment, null);
@@ -353,7 +354,7 @@ namespace DalroVia
                     object[] selectedItem = (object[])e.AddedItems;
                     if (selectedItem != null)
                     {
-                        var _optEquipment = (ZEKSStructure.cOptEquipment)selectedItem[0];
+                        var _optEquipment = (MELRONIXStructure.cOptEquipment)selectedItem[0];
 
                         int iniOEID = _optEquipment.OEId;
 
@@ -402,7 +403,7 @@ namespace DalroVia
                     _optEquipment = (object[])e.AddedItems;
                     if (_optEquipment != null)
                     {
-                        var Equipment = (ZEKSStructure.cOptEquipment)_optEquipment[0];
+                        var Equipment = (MELRONIXStructure.cOptEquipment)_optEquipment[0];
                         if (!double.TryParse(Equipment.Price.ToString(), out dblAddOEPrice))
                             dblAddOEPrice = 0;
                         lblTemp = GetLabel(iniSelectedItemNo, "lblTmpBasePrice");
@@ -429,7 +430,7 @@ namespace DalroVia
                     _optEquipment = (object[])e.RemovedItems;
                     if (_optEquipment != null)
                     {
-                        var Equipment = (ZEKSStructure.cOptEquipment)_optEquipment[0];
+                        var Equipment = (MELRONIXStructure.cOptEquipment)_optEquipment[0];
                         if (!double.TryParse(Equipment.Price.ToString(), out dblAddOEPrice))
                             dblAddOEPrice = 0;
                         lblTemp = GetLabel(iniSelectedItemNo, "lblTmpBasePrice");

@@ -5,11 +5,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml;
-using BLL_ZEKSClient;
-using ZEKSStructure;
+using BLL_MELRONIXClient;
+using MELRONIXStructure;
 using System.Text.RegularExpressions;
 using System.Windows.Media;
-using ZeksComponents;
+using MelronixComponents;
 using System.Data.SqlClient;
 using System.Globalization;
 using PdfSharp.Pdf;
@@ -565,11 +565,8 @@ namespace DalroVia
                 // order the rows come back.
                 int intTop = 3;
                 string strSZControlLabel = string.Empty;
-                // Existing sizing controls are removed before the rows are rebuilt, so values
-                // typed earlier are not kept.
-                grdSizingCondition.Children.Clear();
                 string strSizingConditionName, strUnitName, strSZControlText, strSZUnitControlLabel;
-                dtSizingCondition = BLL_ZEKS.GetSizingConditionRT(gcGlobalConfiguration.strConnectionString, intCatId, blGetCondensorId(), intCat3);
+                dtSizingCondition = BLL_MELRONIX.GetSizingConditionRT(gcGlobalConfiguration.strConnectionString, intCatId, blGetCondensorId(), intCat3);
                 foreach (DataRow drSizingCondition in dtSizingCondition.Rows)
                 {
                     strSizingConditionName = Convert.ToString(drSizingCondition["SizingConditionName"]);
@@ -848,12 +845,12 @@ namespace DalroVia
         }
         #endregion
 
-        private ZEKSStructure.cOptEquipment CheckItemInListBox(ListBox lstListBox, string strValue, string strProperty)
+        private MELRONIXStructure.cOptEquipment CheckItemInListBox(ListBox lstListBox, string strValue, string strProperty)
         {
             try
             {
                 string strBuff;
-                foreach (ZEKSStructure.cOptEquipment ce in lstListBox.Items)
+                foreach (MELRONIXStructure.cOptEquipment ce in lstListBox.Items)
                 {
                     strBuff = ce
                             .GetType()

@@ -9,12 +9,11 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Windows.Shapes;
 using System.IO;
-using ZEKSStructure;
+using MELRONIXStructure;
 using System.Data;
-using BLL_ZEKSClient;
+using BLL_MELRONIXClient;
 using System.Windows.Markup;
 using System.Globalization;
-using Zeks;
 using Paragraph = System.Windows.Documents.Paragraph;
 using PdfSharp.Pdf.IO;
 namespace DalroVia
@@ -26,7 +25,7 @@ namespace DalroVia
     public partial class Quotation : Window
     {
         #region Properties
-        BLL_ZEKSClient.BLL_ZEKS BLL_ZEKS;
+        BLL_MELRONIXClient.BLL_MELRONIX BLL_MELRONIX;
         private bool blClose = false;
         GlobalModule gcGlobalConfiguration = new GlobalModule();
         string strCoverPage = string.Empty;
@@ -36,8 +35,8 @@ namespace DalroVia
         string strZEKSFile = string.Empty;
         bool blOpenFlag = false;
         string strXMLOpenQuoteFile = string.Empty;
-        string strTmpZEKSFile = string.Empty;
-        string strSavedZEKSFile = string.Empty;
+        string strTmpMELRONIXFile = string.Empty;
+        string strSavedMELRONIXFile = string.Empty;
         bool blEncExl = false;
         DataSet dsAddressBook;
         DataSet dsSettings;
@@ -81,7 +80,7 @@ namespace DalroVia
             InitializeComponent();
             // The business layer is built here, so every lookup used by Window_Loaded depends on
             // strLoggerPath from the global configuration.
-            BLL_ZEKS = new BLL_ZEKSClient.BLL_ZEKS(gcGlobalConfiguration.strLoggerPath);
+            BLL_MELRONIX = new BLL_MELRONIXClient.BLL_MELRONIX(gcGlobalConfiguration.strLoggerPath);
         }
 
         /// <summary>
@@ -108,7 +107,7 @@ namespace DalroVia
             }
             catch (Exception e)
             {
-                ZeksComponents.ErrorLogger.LogError(e, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(e, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
@@ -132,18 +131,18 @@ namespace DalroVia
                     scvMain.Height = (this.Height - 45);
                     scvMain.Width = (this.Width - 8);
 
-                    strTmpZEKSFile = gcGlobalConfiguration.strXMLTmpPath + "ZEKSTmpFile.xml";
-                    // strZEKSLocalRepository is joined by plain string concatenation, so it must
+                    strTmpMELRONIXFile = gcGlobalConfiguration.strXMLTmpPath + "ZEKSTmpFile.xml";
+                    // strMELRONIXLocalRepository is joined by plain string concatenation, so it must
                     // end with a path separator or the folder name runs into it.
-                    strXMLSettings = System.IO.Path.Combine(gcGlobalConfiguration.strZEKSLocalRepository + "AddressBook\\") + "Settings.xml";
-                    strXMLAddressBook = System.IO.Path.Combine(gcGlobalConfiguration.strZEKSLocalRepository + "AddressBook\\") + "AddressBook.xml";
-                    dsAddressBook = BLL_ZEKS.GetDataSetFromXML(strXMLAddressBook);
-                    dsSettings = BLL_ZEKS.GetDataSetFromXML(strXMLSettings);
+                    strXMLSettings = System.IO.Path.Combine(gcGlobalConfiguration.strMELRONIXLocalRepository + "AddressBook\\") + "Settings.xml";
+                    strXMLAddressBook = System.IO.Path.Combine(gcGlobalConfiguration.strMELRONIXLocalRepository + "AddressBook\\") + "AddressBook.xml";
+                    dsAddressBook = BLL_MELRONIX.GetDataSetFromXML(strXMLAddressBook);
+                    dsSettings = BLL_MELRONIX.GetDataSetFromXML(strXMLSettings);
 
                     // A temporary quotation file left over from an earlier session is removed so
                     // the new quotation starts from nothing.
-                    if (System.IO.File.Exists(strTmpZEKSFile))
-                        System.IO.File.Delete(strTmpZEKSFile);
+                    if (System.IO.File.Exists(strTmpMELRONIXFile))
+                        System.IO.File.Delete(strTmpMELRONIXFile);
 
                     ClearControlsAddressBook();
                     FillCategoryListBox();
@@ -160,7 +159,7 @@ namespace DalroVia
                 }
                 catch (Exception err)
                 {
-                    ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                    MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
                 }
             }
         }
@@ -169,11 +168,11 @@ namespace DalroVia
 
             try
             {
-                lstCategory.ItemsSource = BLL_ZEKS.FillCategoryListBox(gcGlobalConfiguration.strConnectionString);
+                lstCategory.ItemsSource = BLL_MELRONIX.FillCategoryListBox(gcGlobalConfiguration.strConnectionString);
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
 
         }
@@ -182,11 +181,11 @@ namespace DalroVia
         {
             try
             {
-                lstSubCategory.ItemsSource = BLL_ZEKS.FillSubCategoryListBox(gcGlobalConfiguration.strConnectionString, il_CatID);
+                lstSubCategory.ItemsSource = BLL_MELRONIX.FillSubCategoryListBox(gcGlobalConfiguration.strConnectionString, il_CatID);
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
 
@@ -292,14 +291,14 @@ namespace DalroVia
                         strOrderBy = "ProductName";
                     }
                 }
-                lstModels.ItemsSource = BLL_ZEKS.FillModels(gcGlobalConfiguration.strConnectionString, il_SubCatID, strOrderBy);
+                lstModels.ItemsSource = BLL_MELRONIX.FillModels(gcGlobalConfiguration.strConnectionString, il_SubCatID, strOrderBy);
                 // The model list has been replaced, so an image from the previous model would no
                 // longer match.
                 imgModelImage.Source = null;
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
         /// <summary>
@@ -336,7 +335,7 @@ namespace DalroVia
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
 
@@ -349,7 +348,7 @@ namespace DalroVia
             }
             catch(Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
 
@@ -362,7 +361,7 @@ namespace DalroVia
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
         }
 
@@ -456,7 +455,7 @@ namespace DalroVia
             try
             {
                 gcGlobalConfiguration.SendLogs("Start ModelDetails");
-                dtSpecifications = BLL_ZEKS.ModelDetails(gcGlobalConfiguration.strConnectionString, intModelID, blGetCondensorId());
+                dtSpecifications = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModelID, blGetCondensorId());
                 // With no specification rows, the previous model's image, options and text are
                 // left as they were.
                 if (dtSpecifications.Rows.Count > 0)
@@ -476,7 +475,7 @@ namespace DalroVia
                     }
 
                     ListBox lstOptions;
-                    dtOptionalEquipment = BLL_ZEKS.DistinctOEID(gcGlobalConfiguration.strConnectionString, intModelID);
+                    dtOptionalEquipment = BLL_MELRONIX.DistinctOEID(gcGlobalConfiguration.strConnectionString, intModelID);
                     grdOptionalEqui.Children.Clear();
                     // The options total and dew-point lists are reset before the new model's rows
                     // are read, so the previous model's prices never add to this one.
@@ -520,7 +519,7 @@ namespace DalroVia
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
             }
             finally
             {
@@ -588,7 +587,7 @@ namespace DalroVia
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
                 return null;
             }
 
@@ -705,7 +704,7 @@ namespace DalroVia
             }
             catch (Exception err)
             {
-                ZeksComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
+                MelronixComponents.ErrorLogger.LogError(err, gcGlobalConfiguration.strErrorLoggerPath);
                 // On failure the specification text is blank, but label changes already made are
                 // kept.
                 return string.Empty;
