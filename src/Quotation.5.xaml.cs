@@ -761,7 +761,7 @@ namespace DalroVia
                 // exit instead of lingering after each run.
                 winword.Quit(ref missing, ref saveOption, ref originalFormat);
 
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(winword);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(winword)) System.Runtime.InteropServices.Marshal.ReleaseComObject(winword);
                 GC.Collect();
             }
         }

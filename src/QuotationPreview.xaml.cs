@@ -214,7 +214,7 @@ namespace DalroVia
                 {
                     object doNotSaveChanges = System.Reflection.Missing.Value;
                     (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
 
@@ -223,7 +223,7 @@ namespace DalroVia
                     gcGlobalConfiguration.SendLogs("End of butPrint_Click");
                     object missing = System.Reflection.Missing.Value;
                     (applicationclass as Microsoft.Office.Interop.Word._Application).Quit(ref missing, ref missing, ref missing);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
                     applicationclass = null;
                 }
             }
@@ -296,7 +296,7 @@ namespace DalroVia
                 gcGlobalConfiguration.SendLogs("Close butSaveQuotation_Click");
                 object missing = System.Reflection.Missing.Value;
                 (applicationclass as Microsoft.Office.Interop.Word._Application).Quit(ref missing, ref missing, ref missing);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
                 applicationclass = null;
             }
         }
@@ -340,7 +340,7 @@ namespace DalroVia
                     document.Saved = true;
                     object doNotSaveChanges = System.Reflection.Missing.Value;
                     (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
 
@@ -350,7 +350,7 @@ namespace DalroVia
                     object Missing = System.Reflection.Missing.Value;
                     (applicationclass as _Application).Quit(ref Missing, ref Missing, ref Missing);
 
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
                     applicationclass = null;
                 }
             }
@@ -561,7 +561,7 @@ namespace DalroVia
                 {
                     object doNotSaveChanges = System.Reflection.Missing.Value;
                     (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
 
@@ -572,7 +572,7 @@ namespace DalroVia
                     // prompt in the hidden instance.
                     object doNotSaveChanges = WdSaveOptions.wdDoNotSaveChanges;
                     (ppPowerpointApplication as _Application).Quit(ref doNotSaveChanges);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(ppPowerpointApplication);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(ppPowerpointApplication)) System.Runtime.InteropServices.Marshal.ReleaseComObject(ppPowerpointApplication);
                     ppPowerpointApplication = null;
                 }
             }
@@ -639,7 +639,7 @@ namespace DalroVia
                 if (xdocQuotation != null) xdocQuotation = null;
                 object missing = System.Reflection.Missing.Value;
                 (applicationclass as Microsoft.Office.Interop.Word._Application).Quit(ref missing, ref missing, ref missing);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
                 applicationclass = null;
                 gcGlobalConfiguration.SendLogs("Close GetCoverPageContent");
             }
@@ -704,7 +704,7 @@ namespace DalroVia
                 if (xdocQuotation != null) xdocQuotation = null;
                 object missing = System.Reflection.Missing.Value;
                 (applicationclass as Microsoft.Office.Interop.Word._Application).Quit(ref missing, ref missing, ref missing);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
                 applicationclass = null;
                 gcGlobalConfiguration.SendLogs("Close ShowCoverPage");
             }

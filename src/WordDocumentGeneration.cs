@@ -72,7 +72,7 @@ namespace  DalroVia
                     object value2 = System.Reflection.Missing.Value;
                     object value3 = System.Reflection.Missing.Value;
                     document.Close(ref value1, ref value2, ref value3);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 #endregion
 
@@ -170,7 +170,7 @@ namespace  DalroVia
                     object value2 = System.Reflection.Missing.Value;
                     object value3 = System.Reflection.Missing.Value;
                     document.Close(ref value1, ref value2, ref value3);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
             }
         }
@@ -252,7 +252,7 @@ namespace  DalroVia
                     object value2 = System.Reflection.Missing.Value;
                     object value3 = System.Reflection.Missing.Value;
                     docQuotation.Close(ref value1, ref value2, ref value3);
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(docQuotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
                 }
                 #endregion
 
@@ -559,7 +559,7 @@ namespace  DalroVia
                 object value2 = System.Reflection.Missing.Value;
                 object value3 = System.Reflection.Missing.Value;
                 document.Close(ref value1, ref value2, ref value3);
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 // Resetting here as well leaves the counter at 1 even after a failure partway
                 // through the table.
                 intRowCounter = 1;
@@ -754,7 +754,7 @@ namespace  DalroVia
 
                 // releasing the document - after closing it..
                 if (document != null)
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
 
                 //Search and replace other variabes
                 SearchAndReplace(strCoverPage, dicKeywords, strMELRONIXLogo);
@@ -768,7 +768,7 @@ namespace  DalroVia
             {
                 if (document != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
             }
         }
