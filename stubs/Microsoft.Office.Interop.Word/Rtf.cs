@@ -86,9 +86,10 @@ namespace Microsoft.Office.Interop.Word
                 State stFormat = stText ?? stNow;
                 Range rgText = new Range(docRead) { strText = sbText.ToString(), intBold = stFormat.intBold };
                 rgText.Font.Size = stFormat.fltSize;
-                if (stFormat.blnRight)
+                // the paragraph's own formatting may come after its text
+                if (stFormat.blnRight || stNow.blnRight)
                     rgText.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphRight;
-                rgText.blnLine = stFormat.blnLine;
+                rgText.blnLine = stFormat.blnLine || stNow.blnLine;
                 sbText.Clear();
                 stText = null;
                 return rgText;
