@@ -507,14 +507,19 @@ namespace DalroVia
                 gcGlobalConfiguration.SendLogs("Call Service Instance");
                 try
                 {
-                    // Only a WebException is swallowed here. WSData then stays null, and
-                    // RunSynchronizer treats that as a connectivity problem and offers a retry.
-                    // Any other exception goes to the outer catch and reaches the caller.
+                    // A WebException or a CommunicationException (the service cannot be reached) is
+                    // swallowed here. WSData then stays null, and RunSynchronizer treats that as a
+                    // connectivity problem and offers a retry. Any other exception goes to the
+                    // outer catch and reaches the caller.
                     WSData = new ArrayList(objIISWebService.MigrateDB(dtUpdateDate));
                 }
                 catch (WebException exWX)
                 {
                     strMessage = exWX.Message;
+                }
+                catch (CommunicationException exCX)
+                {
+                    strMessage = exCX.Message;
                 }
                 objIISWebService.Close();
                 gcGlobalConfiguration.SendLogs("End Service Instance");
