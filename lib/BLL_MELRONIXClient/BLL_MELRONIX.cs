@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using MelronixComponents;
+using MelronixComponents.MelronixFormulas;
 using MELRONIXStructure;
 using System.Collections;
 using System.Data.OleDb;
@@ -390,14 +391,16 @@ namespace BLL_MELRONIXClient
         }
 
         /// <summary>
-        /// The water (lb/min) in a flow (SCFM, 0.075 lb of air a cubic foot) of air saturated at the
-        /// pressure (psig) and temperature (F), with the Magnus formula for the vapour pressure.
+        /// The water (lb/min) in a flow (SCFM) of air saturated at the pressure (psig) and
+        /// temperature (F), through the moisture chain of the energy calculations.
         /// </summary>
         private static double Moisture(double dblFlow, double dblPressure, double dblTemperature)
         {
-            double dblCelsius = (dblTemperature - 32) * 5 / 9;
-            double dblVapourPressure = 6.112 * Math.Exp(17.62 * dblCelsius / (243.12 + dblCelsius)) * 0.0145038;
-            return dblFlow * 0.075 * 0.622 * dblVapourPressure / (dblPressure + 14.7 - dblVapourPressure);
+            MELRONIXFormulas objFormulas = new MELRONIXFormulas();
+            double dblI93 = objFormulas.GetI93(dblTemperature);
+            double dblI94 = objFormulas.GetI94(dblPressure);
+            double dblF108 = objFormulas.GetF108(dblTemperature, objFormulas.GetF106(dblI93), objFormulas.GetF105(dblI93));
+            return objFormulas.GetCalculatedMoisture(dblFlow, objFormulas.GetF111(objFormulas.GetF109(dblF108, dblI94, dblI93), dblI94));
         }
 
         private static double ToDouble(object objValue)
