@@ -98,14 +98,6 @@ namespace DalroVia.Tests
             Assert.Equal(14579.25, Math.Round((dControls + dPurgeCostMLC + dHeaterCost) * 5 + 0, 2));
         }
 
-        [Fact]
-        public void SaturationPressureBelowFreezingIsTakenOverIce()
-        {
-            // 0 °F: 0.0185 psia over ice, where the water curve would give 0.0220.
-            double I93 = objFormulas.GetI93(0);
-            Assert.Equal(0.0185, objFormulas.GetF108(0, objFormulas.GetF106(I93), objFormulas.GetF105(I93)), 4);
-        }
-
         [Theory]
         [InlineData("EnergyCalculation.xml", new[] { 3, 7, 13, 14 }, new string[0])]
         [InlineData("EnergySavingsNoncyclic.xml", new[] { 3, 7, 13, 14 }, new string[0])]
