@@ -286,8 +286,8 @@ namespace BLL_MELRONIXClient
         /// <summary>
         /// Sizes the sub-category for the conditions (flow SCFM, pressure psig, temperatures F):
         /// the smallest model that fits. Returns [0] its ModelId, 0 when none fits; [1] its pressure
-        /// drop in psi, scaled by the filter grade factor when there is one; [2] its capacity, the
-        /// base of the purge.
+        /// drop in psi, scaled by the filter grade factor in a filter-grade group; [2] its capacity,
+        /// the base of the purge.
         /// </summary>
         public double[] SizingConditions(string strConnectionString, double dblFlow, double dblInletPressure, double dblAmbientTemp, double dblInletTemp,
             int intSizingConditionGroupId, int intSubCatId, double dblFilterGroupFactor, int intDewPoint, int intCondensorId)
@@ -300,7 +300,8 @@ namespace BLL_MELRONIXClient
                 // The limits are those that ManualSelection's callers warn about.
                 if (dblRating[1] >= dblFlow && dblRating[4] <= 66.0 && dblRating[5] >= dblRating[6] - 0.01)
                 {
-                    double dblPressureDrop = dblFilterGroupFactor > 0 ? dblRating[0] * dblFilterGroupFactor : dblRating[0];
+                    // The window keeps P checked for every group, so only a filter-grade group takes the factor.
+                    double dblPressureDrop = dblFilterGroupFactor > 0 && intFilterGradeGroups.Contains(intSizingConditionGroupId) ? dblRating[0] * dblFilterGroupFactor : dblRating[0];
                     return new double[] { Convert.ToInt32(drModel["ProdID"]), dblPressureDrop, dblRating[1] };
                 }
             }
@@ -321,6 +322,11 @@ namespace BLL_MELRONIXClient
             DataTable dtCorrections = GetCapacityCorrections(strConnectionString, intSizingConditionGroupId);
             return RateModel(dtModel.Rows[0], dtCorrections, dblFlow, dblInletPressure, dblAmbientTemp, dblInletTemp, intDewPoint, intCondensorId);
         }
+
+        /// <summary>
+        /// The sizing groups that take a filter grade (the Quotation window's RadioButtonCheckedPrefix).
+        /// </summary>
+        private static readonly int[] intFilterGradeGroups = { 3, 4, 5, 15 };
 
         /// <summary>
         /// The rating columns of the models.

@@ -156,7 +156,9 @@ INSERT INTO CapacityCorrection VALUES (1, 'Pressure', 50, 0.8), (1, 'Pressure', 
             Assert.Equal(75, dblAtRating[2]);
             // 1.1 times 50 at 150 psig is 55, too small; the 75 SCFM model gives 82.5.
             Assert.Equal(2, dblAtHighPressure[0]);
-            Assert.Equal(0.5 * 4 * Math.Pow(60 / 82.5, 2), dblAtHighPressure[1], 9);
+            // The window keeps P (0.5) checked for a dryer too; only a filter group takes the factor.
+            Assert.Equal(4 * Math.Pow(60 / 82.5, 2), dblAtHighPressure[1], 9);
+            Assert.Equal(0.5 * 2, objBLL.SizingConditions(strConnectionString, 20, 100, 100, 100, 3, 54, 0.5, 0, 1)[1], 9);
             // Above the last point of the curve its factor holds: 1.2 times 50 is 60.
             Assert.Equal(3, objBLL.SizingConditions(strConnectionString, 58, 210, 100, 100, 1, 1, 0, 0, 1)[0]);
         }
