@@ -1,7 +1,8 @@
 // Stand-in for the MELRONIX update web service (Service1, the SOAP operation MigrateDB), a server
 // that cannot be had here. It answers from its own update folder and settings (appsettings.json):
 // "File Generated" when the folder holds files changed after the client's last update date, with
-// the FTP site that serves the folder and its user and password; "No Update" otherwise.
+// the FTP site that serves the folder and its user and password; "No Update" otherwise. Files in
+// its LogFolder, where the program's Send Logs uploads, do not count.
 using System;
 using System.IO;
 using System.Linq;
@@ -30,8 +31,11 @@ namespace MELRONIXService
                     xdRequest.Descendants().First(x => x.Name.LocalName == "dtLastUpdateDate").Value, XmlDateTimeSerializationMode.Local);
 
                 string strFolder = cfgSettings["UpdateFolder"];
+                // The logs that the program sends (its FTPPath folder) are no update.
+                string strLogFolder = Path.Combine(strFolder, cfgSettings["LogFolder"]) + Path.DirectorySeparatorChar;
                 DateTime[] dtNewer = Directory.Exists(strFolder)
-                    ? Directory.GetFiles(strFolder, "*", SearchOption.AllDirectories).Select(File.GetLastWriteTime).Where(dt => dt > dtLastUpdate).ToArray()
+                    ? Directory.GetFiles(strFolder, "*", SearchOption.AllDirectories).Where(str => !str.StartsWith(strLogFolder))
+                        .Select(File.GetLastWriteTime).Where(dt => dt > dtLastUpdate).ToArray()
                     : new DateTime[0];
                 string[] strReply =
                 {
