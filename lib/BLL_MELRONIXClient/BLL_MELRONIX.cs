@@ -143,7 +143,9 @@ namespace BLL_MELRONIXClient
             {
                 drRow[strColumns[intColumn]] = strValues[intColumn];
             }
-            dsXML.WriteXml(strXmlFilePath);
+            // With its schema, like the shipped files, so that a file whose rows were all deleted
+            // still gives its table.
+            dsXML.WriteXml(strXmlFilePath, XmlWriteMode.WriteSchema);
         }
 
         #endregion

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Xml.Linq;
 using BLL_MELRONIXClient;
 using MELRONIXStructure;
 using Xunit;
@@ -63,6 +64,20 @@ namespace DalroVia.Tests
             // SearchCustomer reads the grid's columns by position.
             Assert.Equal(new object[] { "C1", "Dr.", "Smith", "Dear John", "Acme Air", "9 Lake Rd", "Erie", "PA", "16502" },
                 Assert.Single(dtAddressBook.Rows.Cast<DataRow>()).ItemArray);
+        }
+
+        [Fact]
+        public void AddressBookWithItsLastCustomerDeletedStillGivesItsTable()
+        {
+            string strPath = CopyShipped("AddressBook.xml");
+            objBLL.fbm_AddUpdateCustomer(strPath, new cAddressBook("C1", "Mr.", "Smith", "", "", "", "", "", ""), "A");
+
+            // As SearchCustomer's Delete does; it then fills the grid from Tables[0].
+            XDocument xdAddressBook = XDocument.Load(strPath);
+            xdAddressBook.Descendants("Rec").Where(xeRec => xeRec.Element("CustNo").Value == "C1").Remove();
+            xdAddressBook.Save(strPath);
+
+            Assert.Empty(objBLL.GetDataSetFromXML(strPath).Tables[0].Rows);
         }
 
         [Fact]
