@@ -47,6 +47,17 @@ INSERT INTO CapacityCorrection VALUES (1, 'Pressure', 50, 0.8), (1, 'Pressure', 
         {
             string strFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             Directory.CreateDirectory(strFolder);
+            strConnectionString = BuildDatabase(strFolder, strRows);
+            strLoggerPath = Path.Combine(strFolder, "Logs");
+            objBLL = new BLL_MELRONIX(strLoggerPath);
+        }
+
+        /// <summary>
+        /// Builds MELRONIX.mdb in the folder from the shipped schema script and the rows, and gives
+        /// the connection string the program builds for it.
+        /// </summary>
+        internal static string BuildDatabase(string strFolder, string strRows)
+        {
             string strDatabase = Path.Combine(strFolder, "MELRONIX.mdb");
             using (SqliteConnection conDatabase = new SqliteConnection("Data Source=" + strDatabase + ";Pooling=False"))
             {
@@ -55,9 +66,7 @@ INSERT INTO CapacityCorrection VALUES (1, 'Pressure', 50, 0.8), (1, 'Pressure', 
                 cmdScript.CommandText = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "MELRONIX.sql")) + strRows;
                 cmdScript.ExecuteNonQuery();
             }
-            strConnectionString = "Provider=Microsoft.ACE.OLEDB.12.0;" + "Data Source=" + strDatabase;
-            strLoggerPath = Path.Combine(strFolder, "Logs");
-            objBLL = new BLL_MELRONIX(strLoggerPath);
+            return "Provider=Microsoft.ACE.OLEDB.12.0;" + "Data Source=" + strDatabase;
         }
 
         /// <summary>

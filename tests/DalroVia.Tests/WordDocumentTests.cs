@@ -15,11 +15,12 @@ namespace DalroVia.Tests
     {
         private readonly string strFolder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString()) + Path.DirectorySeparatorChar;
         private readonly WordDocumentGeneration wdgDocument = new WordDocumentGeneration();
+        private readonly GlobalModule gcSettings;
 
         public WordDocumentTests()
         {
             // GlobalModule roots TemplatePath at the program's folder: point it at the shipped templates.
-            GlobalModule gcSettings = (GlobalModule)typeof(WordDocumentGeneration).GetField("gcGlobalConfiguration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wdgDocument);
+            gcSettings = (GlobalModule)typeof(WordDocumentGeneration).GetField("gcGlobalConfiguration", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(wdgDocument);
             gcSettings.strTemplatePath = Path.Combine(AppContext.BaseDirectory, "TemplatePath") + Path.DirectorySeparatorChar;
             gcSettings.strErrorLoggerPath = strFolder + "ErrorLogs";
             Directory.CreateDirectory(strFolder);
@@ -60,6 +61,39 @@ namespace DalroVia.Tests
             Assert.Contains("Dear Mr. Smith,", strDocument);
             Assert.Contains("Description", strDocument);
             Assert.DoesNotContain("Max Pressure", strDocument);
+        }
+
+        [Fact]
+        public void AddQuotationPageListsTheSavedQuoteAtNetPrices()
+        {
+            gcSettings.strConnectionString = DatabaseTests.BuildDatabase(strFolder, @"
+INSERT INTO SubCategory VALUES (1, 1, 'Cycling', 1);
+INSERT INTO Product VALUES (3, 1, '50HSA', '', 50, 4, NULL);
+INSERT INTO Specification VALUES (1, 3, 0, 'Base Price', '1000', '$', 'N'), (2, 3, 1, 'Fan Motor', '0.5', 'HP', 'N'), (3, 3, 0, 'Drain', 'Timed', 'TEXT', 'Y');
+INSERT INTO OptionalEquipmentType VALUES (1, 'Condenser');
+INSERT INTO OptionalEquipment VALUES (3, 2, 1, 'Water Cooled', '250', 'N');");
+            // one item of a saved quote, as the Quotation window writes it
+            File.WriteAllText(strFolder + "Q100.xml", @"<Quotation><Item><Element>1</Element><CatID>1</CatID><SubCatId>1</SubCatId><QuoteNo>Q100</QuoteNo>
+<ModelID>3</ModelID><Qty>2</Qty><Discount>0.6</Discount><Markup>20</Markup><Flow>100</Flow><InletPressure>100</InletPressure><InletTemp>100</InletTemp>
+<AmbientAirTemp>90</AmbientAirTemp><OutLetDewPoint38>0</OutLetDewPoint38><OutLetDewPoint50 /><PressureDrop>2</PressureDrop><PurgeRate /><OutletFlow />
+<FilterGrade /><BasePrice>1000</BasePrice><OptionalEquipment><OptEquipChild OEID=""2"" Price=""250"" OptEquipName=""Water Cooled"" EquipType=""1"" />
+</OptionalEquipment></Item><MasterData><QuoteNo>Q100</QuoteNo><CustomerNo>C1</CustomerNo></MasterData></Quotation>");
+            DataSet dsQuote = new BLL_MELRONIXClient.BLL_MELRONIX(strFolder).GetDataSetFromXML(strFolder + "Q100.xml");
+            DataTable dtSettings = new DataTable();
+            dtSettings.Columns.Add("Signature");
+            dtSettings.Columns.Add("RetAddTitle");
+            dtSettings.Rows.Add("J. Doe", "MELRONIX");
+
+            wdgDocument.AddQuotationPage(new Application(), dsQuote.Tables["Item"], dsQuote.Tables["OptionalEquipment"], dsQuote.Tables["OptEquipChild"], dtSettings, strFolder + "Q100 QuotationPage.doc");
+
+            string strPage = File.ReadAllText(strFolder + "Q100 QuotationPage.doc");
+            // 1000 at multiplier 0.6 and markup 20 is 750; the option's 250 gives 187.50; two of them
+            Assert.Matches(@"MELRONIX Model 50HSA  Cycling\\cell.*\$ 750\.00", strPage);
+            Assert.Matches(@"Water Cooled\\cell.*\$ 187\.50", strPage);
+            Assert.Matches(@"(?s)Drain\\cell.*Fan Motor : 0\.5 HP", strPage);
+            Assert.Contains("$ 1,875.00", strPage.Substring(strPage.IndexOf("Total NET Price")));
+            Assert.Contains(@"\b NET Price\cell", strPage);
+            Assert.False(Directory.Exists(strFolder + "ErrorLogs"));
         }
     }
 }
