@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 
 namespace MelronixComponents
 {
@@ -15,15 +14,7 @@ namespace MelronixComponents
         /// </summary>
         public static void LogError(Exception ex, string strErrorLogFolder)
         {
-            try
-            {
-                Directory.CreateDirectory(strErrorLogFolder);
-                File.AppendAllText(Path.Combine(strErrorLogFolder, "ErrorLog_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"),
-                    DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + ex + Environment.NewLine);
-            }
-            catch (Exception)
-            {
-            }
+            Logger.AppendLine(strErrorLogFolder, "ErrorLog_", Convert.ToString(ex));
         }
     }
 }

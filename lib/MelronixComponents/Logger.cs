@@ -15,10 +15,19 @@ namespace MelronixComponents
         /// </summary>
         public static void LogText(string strText, string strLoggerFolder)
         {
+            AppendLine(strLoggerFolder, "Log_", strText);
+        }
+
+        /// <summary>
+        /// Appends the text with a time stamp to strPrefix + yyyyMMdd + ".txt" in strFolder,
+        /// creating the folder when it is missing; any failure is swallowed.
+        /// </summary>
+        internal static void AppendLine(string strFolder, string strPrefix, string strText)
+        {
             try
             {
-                Directory.CreateDirectory(strLoggerFolder);
-                File.AppendAllText(Path.Combine(strLoggerFolder, "Log_" + DateTime.Now.ToString("yyyyMMdd") + ".txt"),
+                Directory.CreateDirectory(strFolder);
+                File.AppendAllText(Path.Combine(strFolder, strPrefix + DateTime.Now.ToString("yyyyMMdd") + ".txt"),
                     DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + strText + Environment.NewLine);
             }
             catch (Exception)
