@@ -70,9 +70,9 @@ namespace DalroVia
 
                 BLL_MELRONIXClient.FTPHelper objFTP = new BLL_MELRONIXClient.FTPHelper();
                 int counter = 0;
-                // The file is taken by counter, not by item. Counter advances only on success, so
-                // after a retry the next pass downloads the same file again.
-                foreach (String item in fileNameList)
+                // Counter advances only on success, so after a retry the next pass downloads the same
+                // file again, until every file is downloaded or the user cancels.
+                while (counter < fileNameList.Count)
                 {
 
 
