@@ -996,7 +996,7 @@ namespace DalroVia
                                 table.Rows[23][3] = "N/A";
                                 // Row 24 is the one-year figure, controls plus purge; row 26 is
                                 // the lifecycle total from above.
-                                table.Rows[24][3] = string.Format("$ {0}", dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH);
+                                table.Rows[24][3] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH, 2));
                                 table.Rows[25][3] = string.Format("$ {0}", dCOST_OF_OWNERSHIPDE);
                                 table.Rows[26][3] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
@@ -1173,7 +1173,7 @@ namespace DalroVia
                                 table.Rows[21][4] = string.Format("$ {0}", dCOMPRESSEDAIRCOSTHWMLC);
                                 table.Rows[22][4] = "N/A";
                                 table.Rows[23][4] = "N/A";
-                                table.Rows[24][4] = string.Format("$ {0}", dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC);
+                                table.Rows[24][4] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC, 2));
                                 table.Rows[25][4] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
                                 table.Rows[26][4] = string.Format("$ {0}", dANNUALOPERCOSTWMLC);
                                 break;
@@ -1366,7 +1366,7 @@ namespace DalroVia
                                 table.Rows[21][5] = string.Format("$ {0}", dCOMPRESSEDAIRCOSTH);
                                 table.Rows[22][5] = string.Format("$ {0}", dHEATERELECTRICCOST);
                                 table.Rows[23][5] = "N/A";
-                                table.Rows[24][5] = string.Format("$ {0}", dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH + dHEATERELECTRICCOST);
+                                table.Rows[24][5] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH + dHEATERELECTRICCOST, 2));
                                 table.Rows[25][5] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHP);
                                 table.Rows[26][5] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
@@ -1546,7 +1546,7 @@ namespace DalroVia
                                 table.Rows[21][6] = string.Format("$ {0}", dCOMPRESSEDAIRCOSTHWMLC);
                                 table.Rows[22][6] = string.Format("$ {0}", dHEATERELECTRICCOSTMLC);
                                 table.Rows[23][6] = "N/A";
-                                table.Rows[24][6] = string.Format("$ {0}", dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC);
+                                table.Rows[24][6] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC, 2));
                                 table.Rows[25][6] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
                                 table.Rows[26][6] = string.Format("$ {0}", dANNUALOPERCOSTWMLC);
                                 break;
@@ -1724,7 +1724,7 @@ namespace DalroVia
                                 table.Rows[21][7] = "N/A";
                                 table.Rows[22][7] = string.Format("$ {0}", dHEATERELECTRICCOSTBP);
                                 table.Rows[23][7] = string.Format("$ {0}", dBLOWERELECTRICCOST);
-                                table.Rows[24][7] = string.Format("$ {0}", dDRYERCONTROLS + dBLOWERELECTRICCOST + dHEATERELECTRICCOSTBP);
+                                table.Rows[24][7] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dBLOWERELECTRICCOST + dHEATERELECTRICCOSTBP, 2));
                                 table.Rows[25][7] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
                                 table.Rows[26][7] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
@@ -1895,7 +1895,7 @@ namespace DalroVia
                                 table.Rows[21][8] = "N/A";
                                 table.Rows[22][8] = string.Format("$ {0}", dHEATERELECTRICCOSTMLCBP);
                                 table.Rows[23][8] = string.Format("$ {0}", dBLOWERELECTRICCOSTMLC);
-                                table.Rows[24][8] = string.Format("$ {0}", dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP);
+                                table.Rows[24][8] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP, 2));
                                 table.Rows[25][8] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
                                 table.Rows[26][8] = string.Format("$ {0}", dANNUALOPERCOSTMLC);
                                 break;

@@ -509,17 +509,19 @@ namespace MelronixComponents.MelronixFormulas
         }
 
         /// <summary>
-        /// F109: the water in one actual cubic foot of saturated air at line conditions (lb/ft³):
-        /// the humidity ratio times the density of the dry air, at F108 (psia), I94 (psia) and I93 (°R).
+        /// F109: the water of saturated air at line conditions (lb/ft³): the humidity ratio times the
+        /// density of the dry air, at F108 (psia), I94 (psia) and I93 (°R), brought to the standard
+        /// temperature at line pressure (times I93 / Tstd), as GetB72 does. The step to the standard
+        /// pressure follows in F111.
         /// </summary>
         public double GetF109(double dF108, double dI94, double dI93)
         {
             double dHumidityRatio = 0.621945 * dF108 / (dI94 - dF108);
             double dDryAirDensity = 144 * (dI94 - dF108) / (dAirGasConstant * dI93);
-            return dHumidityRatio * dDryAirDensity;
+            return dHumidityRatio * dDryAirDensity * dI93 / dSTANDARD_RANKINE;
         }
 
-        /// <summary>F111: the water in each standard cubic foot (lb/SCF): one SCF takes 14.696 / I94 actual cubic feet at line pressure.</summary>
+        /// <summary>F111: the water in each standard cubic foot (lb/SCF): one SCF takes 14.696 / I94 · I93 / Tstd actual cubic feet at line conditions.</summary>
         public double GetF111(double dF109, double dI94)
         {
             return dF109 * dATMOSPHERE_PSIA / dI94;

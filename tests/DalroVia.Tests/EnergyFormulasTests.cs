@@ -64,24 +64,26 @@ namespace DalroVia.Tests
             DataTable dtModels = GetModels("HeatedPurge.xml");
             double dNominalFlow = Convert.ToDouble(dtModels.Rows[1][2]);
 
-            // Saturated air at 100 °F holds water at 0.9503 psia; at 114.696 psia that is
-            // 0.000365 lb a SCF, 0.1826 lb/min at 500 SCFM. HP-500 takes 0.1959, HP-250 0.0980.
+            // Saturated air at 100 °F holds water at 0.9503 psia: 0.62195 × 0.9503 / 113.746 lb a lb
+            // of dry air, 144 × 113.746 / (53.352 × 559.67) lb/ft³ of it. One SCF (14.696 psia,
+            // 68 °F) is 14.696 / 114.696 × 559.67 / 527.67 ft³ at 100 psig and 100 °F: 0.0003874 lb
+            // a SCF, 0.1937 lb/min at 500 SCFM. HP-500 takes 0.1959, HP-250 0.0980.
             double I93 = objFormulas.GetI93(100);
             double I94 = objFormulas.GetI94(100);
             double F108 = objFormulas.GetF108(100, objFormulas.GetF106(I93), objFormulas.GetF105(I93));
             double dMoisture = objFormulas.GetCalculatedMoisture(500, objFormulas.GetF111(objFormulas.GetF109(F108, I94, I93), I94));
             Assert.Equal(0.9503, F108, 4);
-            Assert.Equal(0.1826, dMoisture, 4);
+            Assert.Equal(0.1937, dMoisture, 4);
             Assert.True(dNominalFlow * 0.000391875 >= dMoisture - 0.01);
             Assert.False(Convert.ToDouble(dtModels.Rows[0][2]) * 0.000391875 >= dMoisture - 0.01);
 
-            // Average 80 °F and 110 psig carry 0.509 of the rated water: 0.51. Usage against the
+            // Average 80 °F and 110 psig carry 0.491 of the rated water: 0.49. Usage against the
             // 500 SCFM nominal flow: 0.71.
             double dLoadFactor = Math.Round(objFormulas.GetLoadFactorDesiccant(80, 110), 2);
             double dUsageFactor = Math.Round(objFormulas.GetUsageFacHWMLC(GetUsageHours(), dNominalFlow), 2);
             double dPurgeFlow = Math.Round(dNominalFlow * 0.075, 2);
             // The purge heated from 100 to 350 °F: 1.08 × 37.5 × 250 / 3412 = 2.967 kW for half
-            // the regeneration, 1.484 kW, × 0.51 × 0.71 = 0.54 kW.
+            // the regeneration, 1.484 kW, × 0.49 × 0.71 = 0.52 kW.
             double dHeaterKW = Math.Round(objFormulas.GetAverageHeaterHPWMLC(dLoadFactor, dUsageFactor, 100, dPurgeFlow), 2);
             // 0.10 × 3.333 kWh = $0.33 for 1000 SCF; 37.5 SCFM all year is 19710 thousand SCF.
             double C31 = Math.Round(objFormulas.GetCmpressedAirCost(0.10), 2);
@@ -90,12 +92,12 @@ namespace DalroVia.Tests
             double dHeaterCost = Math.Round(objFormulas.GetHeatedElectricCost(dHeaterKW, 0.10), 2);
             double dControls = Math.Round(objFormulas.GetDryerControls(0.10, 0.1), 2);
 
-            Assert.Equal(new[] { 0.51, 0.71, 0.54, 0.33 }, new[] { dLoadFactor, dUsageFactor, dHeaterKW, C31 });
+            Assert.Equal(new[] { 0.49, 0.71, 0.52, 0.33 }, new[] { dLoadFactor, dUsageFactor, dHeaterKW, C31 });
             Assert.Equal(6504.3, dPurgeCost, 6);
-            Assert.Equal(2355.21, dPurgeCostMLC);
-            Assert.Equal(473.04, dHeaterCost);
-            Assert.Equal(2915.85, dControls + dPurgeCostMLC + dHeaterCost, 6);
-            Assert.Equal(14579.25, Math.Round((dControls + dPurgeCostMLC + dHeaterCost) * 5 + 0, 2));
+            Assert.Equal(2262.85, dPurgeCostMLC);
+            Assert.Equal(455.52, dHeaterCost);
+            Assert.Equal(2805.97, dControls + dPurgeCostMLC + dHeaterCost, 6);
+            Assert.Equal(14029.85, Math.Round((dControls + dPurgeCostMLC + dHeaterCost) * 5 + 0, 2));
         }
 
         [Theory]
