@@ -504,10 +504,12 @@ namespace DalroVia
                     itemChilds.Add(new XElement(itemChildOptEquips));
 
                     #region To Add element with MasterData Information
-                    // The item is appended after any existing ones. MasterData is then removed and
+                    // The item goes before the first item of a higher number, or after the last
+                    // one, so the file keeps item-number order. MasterData is then removed and
                     // re-added, so the file holds exactly one MasterData, placed after the last
                     // item.
-                    xmldoc.Element("Quotation").Add(itemChilds);
+                    XElement xeNextItem = xmldoc.Descendants("Item").FirstOrDefault(p => (int)p.Element("Element") > int.Parse(strItemNumber));
+                    if (xeNextItem != null) xeNextItem.AddBeforeSelf(itemChilds); else xmldoc.Element("Quotation").Add(itemChilds);
                     
                     // Remove the old Master Data
                     xmldoc.Descendants("MasterData").Remove();

@@ -285,7 +285,7 @@ namespace DalroVia
                 // blItemChanged stays true while the lists are selected in code. The finally block
                 // resets it, so an exception cannot leave it set.
                 blItemChanged = true;
-                foreach (DataRow drItem in dtItem.Select("Element=" + strItemNo))
+                foreach (DataRow drItem in dtItem.Select("Element='" + strItemNo + "'"))
                 {
                     if (int.TryParse(drItem["CatID"].ToString(), out intCatId) == false) intCatId = 0;
                     if (int.TryParse(drItem["ModelID"].ToString(), out ModId) == false) ModId = 0;
@@ -302,6 +302,10 @@ namespace DalroVia
 
                     // Model Id
                     SelectListBoxItem(lstModels, ModId.ToString(), "ModelId", false);
+
+                    // The sizing boxes are filled before the options, whose dew point and filter grade
+                    // handlers size at them, and again below.
+                    FillSizingBoxes(drItem);
                     if (drItem.Table.Columns.Contains("Item_Id"))
                     {
                         strItemId = drItem["Item_Id"].ToString();
@@ -463,34 +467,8 @@ namespace DalroVia
                 blItemChanged = false;
                 #endregion
 
-                #region "Fetch Data"
-                // The lookups return null when a field is not present in grdSizingCondition, and
-                // the null checks below then skip it.
-                TextBox txtFlow;
-                TextBox txtInletTemp;
-                TextBox txtInletPressure;
-                TextBox txtAmbientTemp;
-
-                txtFlow = new TextBox();
-                txtInletTemp = new TextBox();
-                txtInletPressure = new TextBox();
-                txtAmbientTemp = new TextBox();
-
-                txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
-                txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
-                txtInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
-                txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
-                
-                DataRow drSizing = dtItem.Select("Element=" + strItemNo)[0];
-                if (txtFlow != null) txtFlow.Text = drSizing["Flow"].ToString();
-                if (txtInletTemp != null) txtInletTemp.Text = drSizing["InletTemp"].ToString();
-                if (txtInletPressure != null) txtInletPressure.Text = drSizing["InletPressure"].ToString();
-                if (txtAmbientTemp != null) txtAmbientTemp.Text = drSizing["AmbientAirTemp"].ToString();
-                if (txtPressureDrop != null) txtPressureDrop.Text = drSizing["PressureDrop"].ToString();
-                if (txtPurgeRate != null) txtPurgeRate.Text = drSizing["PurgeRate"].ToString();
-                if (txtOutletflow != null) txtOutletflow.Text = drSizing["OutletFlow"].ToString();
-               
-                #endregion
+                // Filled again after the options, whose condenser handlers rebuild the boxes.
+                FillSizingBoxes(dtItem.Select("Element='" + strItemNo + "'")[0]);
                 gcGlobalConfiguration.SendLogs("End of open quotation item function");
             }
             catch (Exception ex)
@@ -503,6 +481,40 @@ namespace DalroVia
                 if (dtDistinctOptEquip != null) dtDistinctOptEquip.Dispose();
                 blItemChanged = false;
             }
+        }
+
+        /// <summary>
+        /// Fills the sizing boxes, pressure drop, purge and outlet flow of an item row.
+        /// </summary>
+        private void FillSizingBoxes(DataRow drSizing)
+        {
+            #region "Fetch Data"
+            // The lookups return null when a field is not present in grdSizingCondition, and
+            // the null checks below then skip it.
+            TextBox txtFlow;
+            TextBox txtInletTemp;
+            TextBox txtInletPressure;
+            TextBox txtAmbientTemp;
+
+            txtFlow = new TextBox();
+            txtInletTemp = new TextBox();
+            txtInletPressure = new TextBox();
+            txtAmbientTemp = new TextBox();
+
+            txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
+            txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
+            txtInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
+            txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
+
+            if (txtFlow != null) txtFlow.Text = drSizing["Flow"].ToString();
+            if (txtInletTemp != null) txtInletTemp.Text = drSizing["InletTemp"].ToString();
+            if (txtInletPressure != null) txtInletPressure.Text = drSizing["InletPressure"].ToString();
+            if (txtAmbientTemp != null) txtAmbientTemp.Text = drSizing["AmbientAirTemp"].ToString();
+            if (txtPressureDrop != null) txtPressureDrop.Text = drSizing["PressureDrop"].ToString();
+            if (txtPurgeRate != null) txtPurgeRate.Text = drSizing["PurgeRate"].ToString();
+            if (txtOutletflow != null) txtOutletflow.Text = drSizing["OutletFlow"].ToString();
+
+            #endregion
         }
 
         /// <summary>
@@ -528,11 +540,10 @@ namespace DalroVia
                     if (ds.Tables.Contains("OptionalEquipment")) dtOptionalEquipment = ds.Tables["OptionalEquipment"];
                     if (ds.Tables.Contains("MasterData")) dtMasterData = ds.Tables["MasterData"];
 
-                    // Items are sorted by Element so that "Item #n" follows Element order, and so
-                    // that Rows[0] later is the lowest Element.
-                    DataView dv = new DataView(dtItem);
-                    dv.Sort = "Element asc";
-                    DataTable sortedItemDT = dv.ToTable();
+                    // Items are sorted by Element, read as a number (the file holds it as text), so
+                    // that "Item #n" follows Element order, and so that Rows[0] later is the lowest
+                    // Element.
+                    DataTable sortedItemDT = dtItem.AsEnumerable().OrderBy(drItem => Convert.ToInt32(drItem["Element"])).CopyToDataTable();
 
                     ReGenerateQuantityControl(sortedItemDT, dtOptEquip, dtOptionalEquipment);
                     // The first item is selected before the details are loaded, so
@@ -645,7 +656,7 @@ namespace DalroVia
                     if (lbl != null) lbl.Content = dblBasePrice.ToString("0.00");
 
                     // Runs before discount and markup are filled in for this item.
-                    // CalculateDiscount runs after both are set.
+                    // CalculateDiscount and CalculateMarkup run after both are set.
                     CalculateNetAmount(intItemNo);
                     #endregion
 
@@ -662,6 +673,7 @@ namespace DalroVia
                     #endregion
 
                     CalculateDiscount(intItemNo);
+                    CalculateMarkup(intItemNo);
                     #endregion
 
                     lblPriceLabel.Content = CheckNetLISTAmount() + " Price";

@@ -168,10 +168,11 @@ namespace DalroVia
                             else if ((catId == 3) && (sizingconditionid == 2))
                             {
                                 double dblPurge;
-                                // The purge is 14.7% of dblValue[1], and the outlet flow is the
-                                // entered flow minus the purge. For example, 500 gives a purge of
-                                // 73.5, and an entered flow of 600 gives an outlet of 526.5.
-                                dblPurge = dblValue[1] * .147;
+                                // The purge is 14.7% of dblValue[1] (cfm), converted to metric flow
+                                // as the automatic sizing does, and the outlet flow is the entered
+                                // flow minus the purge. For example, 100 gives a purge of 14.7 ×
+                                // 1.69901 ≈ 25.0, and an entered flow of 152.9 an outlet of 127.9.
+                                dblPurge = dblValue[1] * .147 * (1.69901);
                                 if (txtPurgeRate != null)
                                     txtPurgeRate.Text = Convert.ToString(System.Math.Round(dblPurge, 1));
                                 if (txtOutletflow != null)
@@ -210,8 +211,9 @@ namespace DalroVia
                             else if ((catId == 3) && (sizingconditionid == 12))
                             {
                                 double dblPurge;
-                                // The purge is 8% of dblValue[1]. For example, 500 gives 40.0.
-                                dblPurge = dblValue[1] * .08;
+                                // The purge is 7.5% of dblValue[1] (cfm), converted to metric
+                                // flow. For example, 100 gives 7.5 × 1.69901 ≈ 12.7.
+                                dblPurge = dblValue[1] * .075 * (1.69901);
                                 if (txtPurgeRate != null)
                                     txtPurgeRate.Text = Convert.ToString(System.Math.Round(dblPurge, 1));
                                 if (txtOutletflow != null)

@@ -55,6 +55,8 @@ namespace DalroVia
             //To set radiohutton english
             rbEnglish.IsChecked = true;
             blMostPressCheck = false;
+            // A new sub-category shows its own group's sizing boxes only.
+            grdSizingCondition.Children.Clear();
             GenerateSZControls();
             blTextboxValue();
 
@@ -642,7 +644,7 @@ namespace DalroVia
                             if (dsTempMELRONIXFile.Tables.Contains("OptionalEquipment")) dtOptionalEquipment = dsTempMELRONIXFile.Tables["OptionalEquipment"];
                             if (dsTempMELRONIXFile.Tables.Contains("MasterData")) dtMasterDataTemp = dsTempMELRONIXFile.Tables["MasterData"];
 
-                            if (dtItem.Select(string.Format("Element={0}", intItem.ToString())).Count() > 0)
+                            if (dtItem.Select(string.Format("Element='{0}'", intItem.ToString())).Count() > 0)
                             {
                                 OpenQuotationItem(dtItem, dtOptEquipChild, dtOptionalEquipment, intItem.ToString(), dtMasterDataTemp);
                             }
@@ -726,11 +728,9 @@ namespace DalroVia
                 if (dsQuotationXML.Tables.Contains("OptEquipChild")) dtOptEquipChild = dsQuotationXML.Tables["OptEquipChild"];
                 if (dsQuotationXML.Tables.Contains("OptionalEquipment")) dtOptionalEquipment = dsQuotationXML.Tables["OptionalEquipment"];
                 if (dsQuotationXML.Tables.Contains("MasterData")) dtMasterData = dsQuotationXML.Tables["MasterData"];
-                // Items are sorted by Element ascending, so every page lists them in item-number
-                // order whatever their order in the XML.
-                DataView dv = new DataView(dtItem);
-                dv.Sort = "Element asc";
-                DataTable dtSort = dv.ToTable();
+                // Items are sorted by Element ascending, read as a number (the file holds it as
+                // text), so every page lists them in item-number order whatever their order in the XML.
+                DataTable dtSort = dtItem.AsEnumerable().OrderBy(drItem => Convert.ToInt32(drItem["Element"])).CopyToDataTable();
 
                 objWordGen.AddCoverPage(winword, dtMasterData, dtSort, dsSettings.Tables[0], dsAddressBookXML, strCoverPage, CheckNetLISTAmountQuote());
                 objWordGen.AddQuotationPage(winword, dtSort, dtOptionalEquipment, dtOptEquipChild, dsSettings.Tables[0], strQuotation);

@@ -20,7 +20,8 @@ namespace System.Data.OleDb
 
         /// <summary>
         /// Adds one column a result column, typed by its first non-null value (text when every value
-        /// is null), and one row a result row. Returns the number of rows.
+        /// is null), and one row a result row, left unchanged as the package's adapter accepts the
+        /// rows it fills. Returns the number of rows.
         /// </summary>
         public int Fill(DataTable dataTable)
         {
@@ -50,7 +51,7 @@ namespace System.Data.OleDb
             }
             foreach (object[] objValues in lstRows)
             {
-                dataTable.Rows.Add(objValues);
+                dataTable.LoadDataRow(objValues, true);
             }
             return lstRows.Count;
         }

@@ -130,6 +130,8 @@ INSERT INTO CapacityCorrection VALUES (1, 'Pressure', 50, 0.8), (1, 'Pressure', 
             DataRow[] drControls = dtOptions.Select("ProdID IN(3) AND OptionalEquipmentTypeID = 5");
             Assert.Equal(new[] { 3, 4 }, drControls.Select(drRow => Convert.ToInt32(drRow["OEID"])));
             Assert.Equal("Con. Fac.", drControls[0]["Price"]);
+            // The window's condenser re-sort deletes rows while it walks them: they come unchanged.
+            Assert.All(dtOptions.Rows.Cast<DataRow>(), drRow => Assert.Equal(DataRowState.Unchanged, drRow.RowState));
         }
 
         [Fact]
