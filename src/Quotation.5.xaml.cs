@@ -705,10 +705,11 @@ namespace DalroVia
                 strSpecification = gcGlobalConfiguration.strQuotationDocumentPath + txtQuotation.Text.Trim() + " SpecificationPage.doc";
 
                 // The full document path is set only when the configured folder exists. Otherwise
-                // strFullQuotationDoc keeps whatever value it held before.
+                // strFullQuotationDoc keeps whatever value it held before. The folder has no
+                // separator at its end, so one is put between, as SaveQuotation does.
                 if (Directory.Exists(dsSettings.Tables[0].Rows[0]["Config"].ToString()))
                 {
-                    strFullQuotationDoc = dsSettings.Tables[0].Rows[0]["Config"].ToString() + txtQuotation.Text.Trim() + ".doc";
+                    strFullQuotationDoc = dsSettings.Tables[0].Rows[0]["Config"].ToString() + "\\" + txtQuotation.Text.Trim() + ".doc";
                 }
 
                 // Old output is removed first, so a failure below leaves no earlier document under

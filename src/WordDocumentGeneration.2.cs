@@ -49,9 +49,8 @@ namespace DalroVia
         {
             Word.Document document = null;
             System.Data.DataTable dtModelInfo = null;
-            System.Data.DataTable dtSpecifications = null;
+            Word.Table tblSpecifications = null;
             int intProdId = 0;
-            string strUnit = string.Empty;
 
             try
             {
@@ -67,17 +66,11 @@ namespace DalroVia
                     AddParagraph(document, "MELRONIX Model " + dtModelInfo.Rows[0]["ProductName"].ToString() + drRow["FilterGrade"].ToString() + " "
                         + BLL_MELRONIX.GetSubCategory(gcGlobalConfiguration.strConnectionString, int.Parse(drRow["SubCatId"].ToString())), 1);
 
-                    // the specifications : name, value and unit - the base price is no specification..
-                    AddParagraph(document, "Specifications:", 1);
-                    dtSpecifications = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intProdId, 3);
-                    foreach (System.Data.DataRow drSpecification in dtSpecifications.Select("StandardFeatureFlag<>'Y'"))
-                    {
-                        if (drSpecification["SpecificationName"].ToString().ToUpper() == "BASE PRICE") continue;
-
-                        strUnit = drSpecification["UnitName"].ToString();
-                        if (strUnit.ToUpper() == "TEXT") strUnit = string.Empty;
-                        AddParagraph(document, "• " + drSpecification["SpecificationName"].ToString() + " : " + drSpecification["SpecValue"].ToString() + " " + strUnit, 0);
-                    }
+                    // the specifications : rows of a table (its first row blank), written as on the quotation page..
+                    tblSpecifications = document.Tables.Add(document.Paragraphs.Add(ref objMissing).Range, 1, 4, ref objMissing, ref objMissing);
+                    intRowCounter = 1;
+                    wrdTableRow(tblSpecifications, 1, string.Empty, string.Empty, "Specifications:", string.Empty);
+                    SpecificationRows(intProdId, tblSpecifications, "StandardFeatureFlag<>'Y'");
 
                     // the optional equipment chosen for the item..
                     if (dtItem.Columns.Contains("Item_Id"))
@@ -115,7 +108,6 @@ namespace DalroVia
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 if (dtModelInfo != null) dtModelInfo.Dispose();
-                if (dtSpecifications != null) dtSpecifications.Dispose();
             }
         }
     }

@@ -1,5 +1,6 @@
-// Stand-in for Microsoft Word: what a document holds (paragraphs, tables, the header, bookmarks) and
-// the formatting that the code sets on it, with only the members that MELRONIXPro calls.
+// Stand-in for Microsoft Word: what a document holds (paragraphs, pictures, tables, the header,
+// bookmarks) and the formatting that the code sets on it, with only the members that MELRONIXPro
+// calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +23,10 @@ namespace Microsoft.Office.Interop.Word
         internal bool blnPageBreak;
         internal bool blnLine;
         internal int intBold;
+        /// <summary>
+        /// The paragraph's pictures: each RTF picture group as it was read.
+        /// </summary>
+        internal List<string> lstPictures = new List<string>();
 
         internal Range(DocumentClass docOwner)
         {
@@ -233,6 +238,24 @@ namespace Microsoft.Office.Interop.Word
                     throw new COMException("The document has no table " + Index + ".");
                 return (Table)lstTables[Index - 1];
             }
+        }
+
+        /// <summary>
+        /// Puts a table of empty cells in the place of a paragraph; the page's width is shared
+        /// evenly between its columns.
+        /// </summary>
+        public Table Add(Range Range, int NumRows, int NumColumns, ref object DefaultTableBehavior, ref object AutoFitBehavior)
+        {
+            Table tblNew = new Table();
+            for (int intRow = 0; intRow < NumRows; intRow++)
+            {
+                Row rowNew = new Row();
+                for (int intCell = 0; intCell < NumColumns; intCell++)
+                    rowNew.lstCells.Add(new Range((DocumentClass)null));
+                tblNew.lstRows.Add(rowNew);
+            }
+            lstBlocks[lstBlocks.IndexOf(Range)] = tblNew;
+            return tblNew;
         }
     }
 

@@ -54,7 +54,7 @@ namespace Microsoft.Office.Interop.Word
         internal string strFullName = string.Empty;
         /// <summary>
         /// The file's own text and this document's RTF as read, so that a document saved unchanged
-        /// keeps every byte of its file (pictures and all).
+        /// keeps every byte of its file (fonts, colours and all).
         /// </summary>
         private string strFileText;
         private string strReadRtf;

@@ -1,6 +1,8 @@
 // Stand-in for Microsoft Word: saves a document as PDF (Word's "Save As PDF"), handing the layout on
-// to iTextSharp: the paragraphs, page breaks, tables and header that the document keeps.
+// to iTextSharp: the paragraphs, pictures, page breaks, tables and header that the document keeps.
+using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 
@@ -39,7 +41,16 @@ namespace Microsoft.Office.Interop.Word
                     else if (rgBlock.blnPageBreak)
                         pdfDocument.NewPage();
                     else
+                    {
+                        // the paragraph's pictures first: the bytes of each are the hex digits after its
+                        // group's last control word or inner group
+                        foreach (string strPicture in rgBlock.lstPictures)
+                        {
+                            string strHex = Regex.Match(strPicture, @"(?>\\[a-z]+-?\d* ?|})([0-9A-Fa-f\s]+)}$").Groups[1].Value;
+                            pdfDocument.Add(Image.GetInstance(Convert.FromHexString(Regex.Replace(strHex, @"\s", string.Empty))));
+                        }
                         pdfDocument.Add(new iTextSharp.text.Paragraph(TextOf(rgBlock)) { Alignment = AlignmentOf(rgBlock) });
+                    }
                 }
                 pdfDocument.Close();
             }

@@ -1,6 +1,7 @@
 // Stand-in for Microsoft Word: reads a document from RTF and writes it as RTF. Only the text, the
-// paragraphs, page breaks, tables, the header, bold, size and right alignment are kept; pictures,
-// fonts, colours and the like are passed over.
+// paragraphs, page breaks, tables, the header, bold, size, right alignment and the body's pictures
+// (each picture group as it came, at the start of its paragraph) are kept; fonts, colours and the
+// like are passed over.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -31,8 +32,8 @@ namespace Microsoft.Office.Interop.Word
         }
 
         /// <summary>
-        /// Groups that hold no text of the document (tables of fonts, colours and styles, pictures,
-        /// other headers and footers, field codes …).
+        /// Groups that hold no text of the document (tables of fonts, colours and styles, pictures
+        /// that are not kept, other headers and footers, field codes …).
         /// </summary>
         private static readonly HashSet<string> hsSkippedGroups = new HashSet<string>
         {
@@ -61,6 +62,7 @@ namespace Microsoft.Office.Interop.Word
             Row rowNow = new Row();
             Table tblNow = null;
             int intCharsToSkip = 0;
+            List<string> lstPictures = new List<string>();
 
             void AddChar(char chText)
             {
@@ -90,6 +92,8 @@ namespace Microsoft.Office.Interop.Word
                 if (stFormat.blnRight || stNow.blnRight)
                     rgText.ParagraphFormat.Alignment = WdParagraphAlignment.wdAlignParagraphRight;
                 rgText.blnLine = stFormat.blnLine || stNow.blnLine;
+                rgText.lstPictures = lstPictures;
+                lstPictures = new List<string>();
                 sbText.Clear();
                 stText = null;
                 return rgText;
@@ -99,7 +103,15 @@ namespace Microsoft.Office.Interop.Word
             while (intIndex < strRtf.Length)
             {
                 char chNow = strRtf[intIndex++];
-                if (chNow == '{')
+                if (chNow == '{' && !stNow.blnSkip && !stNow.blnHeader && string.CompareOrdinal(strRtf, intIndex, @"\pict", 0, 5) == 0)
+                {
+                    // a picture of the body: its whole group, kept as it came for its paragraph
+                    int intGroupStart = intIndex - 1;
+                    for (int intDepth = 1; intDepth > 0 && intIndex < strRtf.Length; intIndex++)
+                        intDepth += strRtf[intIndex] == '{' ? 1 : strRtf[intIndex] == '}' ? -1 : 0;
+                    lstPictures.Add(strRtf.Substring(intGroupStart, intIndex - intGroupStart));
+                }
+                else if (chNow == '{')
                 {
                     stkStates.Push(stNow);
                     stNow = stNow.Copy();
@@ -157,6 +169,11 @@ namespace Microsoft.Office.Interop.Word
                         case "header":
                         case "headerr":
                             stNow.blnHeader = true;
+                            break;
+                        case "shppict":
+                            // a picture as Word and the RichTextBox write it ({\*\shppict{\pict …}}): the group
+                            // is read as the one around it, so that its picture is kept
+                            stNow.blnSkip = stkStates.Peek().blnSkip;
                             break;
                         case "titlepg":
                             docRead.secMain.PageSetup.DifferentFirstPageHeaderFooter = -1;
@@ -322,7 +339,7 @@ namespace Microsoft.Office.Interop.Word
             sbParagraph.Append(@"\plain\fs").Append((int)(rgParagraph.Font.Size * 2));
             if (rgParagraph.intBold != 0)
                 sbParagraph.Append(@"\b");
-            sbParagraph.Append(' ');
+            sbParagraph.Append(' ').Append(string.Concat(rgParagraph.lstPictures));
 
             string strText = rgParagraph.strText;
             for (int intChar = 0; intChar < strText.Length; intChar++)

@@ -64,21 +64,41 @@ namespace DalroVia.Tests
         }
 
         [Fact]
-        public void AddQuotationPageListsTheSavedQuoteAtNetPrices()
+        public void MakeWholeDocumentKeepsTheLogoOfTheCoverPage()
+        {
+            // the cover page as AddCoverPage leaves it: GetImage's picture group ahead of the company name
+            string strLogo = @"{\pict\jpegblip\picwgoal3456\pichgoal1728 FFD8FFD9}";
+            File.WriteAllText(strFolder + "Cover.doc", @"{\rtf1 " + strLogo + @" MELRONIX\par Dear Mr. Smith,}");
+
+            string strDocument = MakeWholeDocument(strFolder + "Specification.doc");
+
+            Assert.Contains(strLogo + " MELRONIX", strDocument);
+        }
+
+        /// <summary>
+        /// One item of a saved quote, as the Quotation window writes it, on a product database of its model.
+        /// </summary>
+        private DataSet SavedQuote()
         {
             gcSettings.strConnectionString = DatabaseTests.BuildDatabase(strFolder, @"
 INSERT INTO SubCategory VALUES (1, 1, 'Cycling', 1);
 INSERT INTO Product VALUES (3, 1, '50HSA', '', 50, 4, NULL);
-INSERT INTO Specification VALUES (1, 3, 0, 'Base Price', '1000', '$', 'N'), (2, 3, 1, 'Fan Motor', '0.5', 'HP', 'N'), (3, 3, 0, 'Drain', 'Timed', 'TEXT', 'Y');
+INSERT INTO Specification VALUES (1, 3, 0, 'Base Price', '1000', '$', 'N'), (2, 3, 1, 'Fan Motor', '0.5', 'HP', 'N'), (3, 3, 0, 'Drain', 'Timed', 'TEXT', 'Y'),
+    (4, 3, 0, 'Refrigerant', 'R-134a', 'Text', 'N');
 INSERT INTO OptionalEquipmentType VALUES (1, 'Condenser');
 INSERT INTO OptionalEquipment VALUES (3, 2, 1, 'Water Cooled', '250', 'N');");
-            // one item of a saved quote, as the Quotation window writes it
             File.WriteAllText(strFolder + "Q100.xml", @"<Quotation><Item><Element>1</Element><CatID>1</CatID><SubCatId>1</SubCatId><QuoteNo>Q100</QuoteNo>
 <ModelID>3</ModelID><Qty>2</Qty><Discount>0.6</Discount><Markup>20</Markup><Flow>100</Flow><InletPressure>100</InletPressure><InletTemp>100</InletTemp>
 <AmbientAirTemp>90</AmbientAirTemp><OutLetDewPoint38>0</OutLetDewPoint38><OutLetDewPoint50 /><PressureDrop>2</PressureDrop><PurgeRate /><OutletFlow />
 <FilterGrade /><BasePrice>1000</BasePrice><OptionalEquipment><OptEquipChild OEID=""2"" Price=""250"" OptEquipName=""Water Cooled"" EquipType=""1"" />
 </OptionalEquipment></Item><MasterData><QuoteNo>Q100</QuoteNo><CustomerNo>C1</CustomerNo></MasterData></Quotation>");
-            DataSet dsQuote = new BLL_MELRONIXClient.BLL_MELRONIX(strFolder).GetDataSetFromXML(strFolder + "Q100.xml");
+            return new BLL_MELRONIXClient.BLL_MELRONIX(strFolder).GetDataSetFromXML(strFolder + "Q100.xml");
+        }
+
+        [Fact]
+        public void AddQuotationPageListsTheSavedQuoteAtNetPrices()
+        {
+            DataSet dsQuote = SavedQuote();
             DataTable dtSettings = new DataTable();
             dtSettings.Columns.Add("Signature");
             dtSettings.Columns.Add("RetAddTitle");
@@ -93,6 +113,21 @@ INSERT INTO OptionalEquipment VALUES (3, 2, 1, 'Water Cooled', '250', 'N');");
             Assert.Matches(@"(?s)Drain\\cell.*Fan Motor : 0\.5 HP", strPage);
             Assert.Contains("$ 1,875.00", strPage.Substring(strPage.IndexOf("Total NET Price")));
             Assert.Contains(@"\b NET Price\cell", strPage);
+            Assert.False(Directory.Exists(strFolder + "ErrorLogs"));
+        }
+
+        [Fact]
+        public void AddSpecificationPageWritesTheSpecificationsByTheQuotationPagesRule()
+        {
+            DataSet dsQuote = SavedQuote();
+
+            wdgDocument.AddSpecificationPage(new Application(), dsQuote.Tables["Item"], dsQuote.Tables["OptionalEquipment"], dsQuote.Tables["OptEquipChild"], strFolder + "Q100 SpecificationPage.doc");
+
+            string strPage = File.ReadAllText(strFolder + "Q100 SpecificationPage.doc");
+            // table rows without the base price, a "Text" unit blanked
+            Assert.Contains(@"Fan Motor : 0.5 HP\cell", strPage);
+            Assert.Contains(@"Refrigerant : R-134a \cell", strPage);
+            Assert.DoesNotContain("Base Price", strPage);
             Assert.False(Directory.Exists(strFolder + "ErrorLogs"));
         }
     }
