@@ -43,11 +43,16 @@ namespace Microsoft.Office.Interop.Word
                     else
                     {
                         // the paragraph's pictures first: the bytes of each are the hex digits after its
-                        // group's last control word or inner group
+                        // group's last control word or inner group, drawn at the size the group asks
+                        // for (\picwgoal and \pichgoal, in twips) where it gives one
                         foreach (string strPicture in rgBlock.lstPictures)
                         {
                             string strHex = Regex.Match(strPicture, @"(?>\\[a-z]+-?\d* ?|})([0-9A-Fa-f\s]+)}$").Groups[1].Value;
-                            pdfDocument.Add(Image.GetInstance(Convert.FromHexString(Regex.Replace(strHex, @"\s", string.Empty))));
+                            Image imgPicture = Image.GetInstance(Convert.FromHexString(Regex.Replace(strHex, @"\s", string.Empty)));
+                            Match mtWidth = Regex.Match(strPicture, @"\\picwgoal(\d+)"), mtHeight = Regex.Match(strPicture, @"\\pichgoal(\d+)");
+                            if (mtWidth.Success && mtHeight.Success)
+                                imgPicture.ScaleAbsolute(int.Parse(mtWidth.Groups[1].Value) / 20f, int.Parse(mtHeight.Groups[1].Value) / 20f);
+                            pdfDocument.Add(imgPicture);
                         }
                         pdfDocument.Add(new iTextSharp.text.Paragraph(TextOf(rgBlock)) { Alignment = AlignmentOf(rgBlock) });
                     }
