@@ -484,7 +484,8 @@ namespace DalroVia
         }
 
         /// <summary>
-        /// Fills the sizing boxes, pressure drop, purge and outlet flow of an item row.
+        /// Fills the sizing boxes, pressure drop, purge and outlet flow of an item row, and the
+        /// sizing values (dblPr*) that the condenser handlers rebuild the boxes from.
         /// </summary>
         private void FillSizingBoxes(DataRow drSizing)
         {
@@ -513,6 +514,14 @@ namespace DalroVia
             if (txtPressureDrop != null) txtPressureDrop.Text = drSizing["PressureDrop"].ToString();
             if (txtPurgeRate != null) txtPurgeRate.Text = drSizing["PurgeRate"].ToString();
             if (txtOutletflow != null) txtOutletflow.Text = drSizing["OutletFlow"].ToString();
+
+            // The condenser handlers rebuild the boxes from dblPr* and size there, so these
+            // follow the item's saved values too.
+            double dblValue;
+            if (double.TryParse(drSizing["Flow"].ToString(), out dblValue)) dblPrFlow = dblValue;
+            if (double.TryParse(drSizing["InletTemp"].ToString(), out dblValue)) dblPrInletTemp = dblValue;
+            if (double.TryParse(drSizing["InletPressure"].ToString(), out dblValue)) dblPrInletPressure = dblValue;
+            if (double.TryParse(drSizing["AmbientAirTemp"].ToString(), out dblValue)) dblPrAmbientTemp = dblValue;
 
             #endregion
         }

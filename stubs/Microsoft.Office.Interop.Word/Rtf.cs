@@ -63,6 +63,7 @@ namespace Microsoft.Office.Interop.Word
             Table tblNow = null;
             int intCharsToSkip = 0;
             List<string> lstPictures = new List<string>();
+            bool blnBlank = true;   // the paragraph's text so far is spaces only
 
             void AddChar(char chText)
             {
@@ -78,8 +79,11 @@ namespace Microsoft.Office.Interop.Word
                     sbHeader.Append(chText);
                     return;
                 }
-                if (stText == null)
+                // a paragraph is formatted as its first character, or as its first after leading
+                // spaces (a space between a picture and the bold company name)
+                if (stText == null || blnBlank && chText != ' ')
                     stText = stNow.Copy();
+                blnBlank = blnBlank && chText == ' ';
                 sbText.Append(chText);
             }
 
@@ -96,6 +100,7 @@ namespace Microsoft.Office.Interop.Word
                 lstPictures = new List<string>();
                 sbText.Clear();
                 stText = null;
+                blnBlank = true;
                 return rgText;
             }
 

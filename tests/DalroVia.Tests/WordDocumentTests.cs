@@ -66,13 +66,13 @@ namespace DalroVia.Tests
         [Fact]
         public void MakeWholeDocumentKeepsTheLogoOfTheCoverPage()
         {
-            // the cover page as AddCoverPage leaves it: GetImage's picture group ahead of the company name
+            // the cover page as AddCoverPage leaves it: GetImage's picture group ahead of the bold company name
             string strLogo = @"{\pict\jpegblip\picwgoal3456\pichgoal1728 FFD8FFD9}";
-            File.WriteAllText(strFolder + "Cover.doc", @"{\rtf1 " + strLogo + @" MELRONIX\par Dear Mr. Smith,}");
+            File.WriteAllText(strFolder + "Cover.doc", @"{\rtf1 " + strLogo + @" {\b MELRONIX}\par Dear Mr. Smith,}");
 
             string strDocument = MakeWholeDocument(strFolder + "Specification.doc");
 
-            Assert.Contains(strLogo + " MELRONIX", strDocument);
+            Assert.Contains(@"\b " + strLogo + " MELRONIX", strDocument);
         }
 
         /// <summary>
