@@ -1980,6 +1980,8 @@ namespace DalroVia
             catch (Exception ex)
             {
                 ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+                // For example a box whose text is not a number, such as "1..2".
+                System.Windows.MessageBox.Show(ex.Message, strVersion, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Hand);
             }
         }
 
@@ -2785,14 +2787,17 @@ namespace DalroVia
             catch (DocumentException dex)
             {
                 dex.Message.ToString();
+                throw;
             }
             catch (IOException ioex)
             {
                 ioex.Message.ToString();
+                throw;
             }
             catch (Exception ex)
             {
                 ex.Message.ToString();
+                throw;
             }
             finally
             {

@@ -68,17 +68,17 @@ namespace DalroVia
                 strCopyright1 = ConfigurationManager.AppSettings.Get("MELRONIXCopyright1");
                 strCopyright2 = ConfigurationManager.AppSettings.Get("MELRONIXCopyright2");
 
-                // When the executable path contains "bin" in any case, these four paths are rooted
-                // at the folder above the first "bin". For example, "C:\Dev\App\bin\Debug" gives
-                // "C:\Dev\App\" plus the setting.
-                if (strAppDirectory.ToUpper().Contains("BIN"))
+                // When the executable path has a folder named "bin" in any case, these four paths
+                // are rooted at the folder above the first one. For example, "C:\Dev\App\bin\Debug"
+                // gives "C:\Dev\App\" plus the setting, and "C:\Cabinet\App" is not cut.
+                if ((strAppDirectory + "\\").ToUpper().Contains("\\BIN\\"))
                 {
                     // Substring keeps the trailing backslash before "bin", so no separator is
                     // added here, unlike the else branch.
-                    strAddressBook = strAppDirectory.Substring(0, strAppDirectory.IndexOf("bin", StringComparison.OrdinalIgnoreCase)) + ConfigurationManager.AppSettings.Get("AddressBook");
-                    strTemplatePath = strAppDirectory.Substring(0, strAppDirectory.IndexOf("bin", StringComparison.OrdinalIgnoreCase)) + ConfigurationManager.AppSettings.Get("TemplatePath");
-                    strEnergySaving = strAppDirectory.Substring(0, strAppDirectory.IndexOf("bin", StringComparison.OrdinalIgnoreCase)) + ConfigurationManager.AppSettings.Get("EnergySaving");
-                    strMELRONIXLogo = strAppDirectory.Substring(0, strAppDirectory.IndexOf("bin", StringComparison.OrdinalIgnoreCase)) + ConfigurationManager.AppSettings.Get("MELRONIXLogo");
+                    strAddressBook = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("AddressBook");
+                    strTemplatePath = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("TemplatePath");
+                    strEnergySaving = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("EnergySaving");
+                    strMELRONIXLogo = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("MELRONIXLogo");
                 }
                 else
                 {
@@ -180,10 +180,11 @@ namespace DalroVia
 
                     if (reply.Status == System.Net.NetworkInformation.IPStatus.Success)
                     {
-                        sb.AppendLine(string.Format("Reply from {0}: bytes={1} time={2}ms TTL={3}", ip, buffer, reply.RoundtripTime, reply.Options.Ttl));
+                        // An IPv6 reply has no options, so its TTL is left blank.
+                        sb.AppendLine(string.Format("Reply from {0}: bytes={1} time={2}ms TTL={3}", ip, buffer, reply.RoundtripTime, reply.Options?.Ttl));
 
                         // The first successful reply sets both the minimum and the maximum.
-                        if (minRTT == 0)
+                        if (received == 0)
                         {
                             minRTT = reply.RoundtripTime;
                             maxRTT = minRTT;

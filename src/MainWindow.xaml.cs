@@ -416,8 +416,9 @@ namespace DalroVia
                     }
                     else
                     {
-                        // A null reply means the service call raised a WebException. The retry
-                        // prompt appears while the "Checking for updates" window is still open.
+                        // A null reply means the service call raised a WebException or a
+                        // CommunicationException. The retry prompt appears while the "Checking
+                        // for updates" window is still open.
                         CallBackFunction();
                     }
 
@@ -520,6 +521,12 @@ namespace DalroVia
                 catch (CommunicationException exCX)
                 {
                     strMessage = exCX.Message;
+                }
+                catch (Exception)
+                {
+                    // Any other failure, such as a time-out, aborts the client before it goes on.
+                    objIISWebService.Abort();
+                    throw;
                 }
                 objIISWebService.Close();
                 gcGlobalConfiguration.SendLogs("End Service Instance");

@@ -52,9 +52,9 @@ namespace DalroVia
                 objBrowseLogo.DefaultExt = ".jpg";
                 objBrowseLogo.Filter = "JPEG (.jpg)|*.jpg";
 
-                // Opens the dialog in the stored logo's folder, but only while that file still
-                // exists; otherwise the dialog picks its own start folder.
-                if (File.Exists(dsSettings.Tables[0].Rows[0]["LogoPath"].ToString()))
+                // Opens the dialog in the stored logo's folder, but only while a stored row was
+                // read and that file still exists; otherwise the dialog picks its own start folder.
+                if (dsSettings != null && dsSettings.Tables.Count > 0 && dsSettings.Tables[0].Rows.Count > 0 && File.Exists(dsSettings.Tables[0].Rows[0]["LogoPath"].ToString()))
                 {
                     objBrowseLogo.InitialDirectory = Path.GetDirectoryName(dsSettings.Tables[0].Rows[0]["LogoPath"].ToString());
                 }
@@ -146,6 +146,7 @@ namespace DalroVia
             catch (Exception ex)
             {
                 MelronixComponents.ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+                MessageBox.Show("The settings could not be read: " + ex.Message, gcGlobalConfiguration.strProjectName, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }//End of function
 
@@ -178,14 +179,15 @@ namespace DalroVia
             string strXMLSettings1 = strXMLSettings;
             string strFile = txtLogoPath.Text;
             // TextRange.Text gives plain text, so any formatting typed into the box is dropped and
-            // paragraphs come back as line breaks.
-            string strSignature = new TextRange(rtbSignature.Document.ContentStart, rtbSignature.Document.ContentEnd).Text;
-            string strCorporateAddress = new TextRange(rbCorporateAddress.Document.ContentStart, rbCorporateAddress.Document.ContentEnd).Text;
-            string strLocalAddress = new TextRange(rbLocalAddress.Document.ContentStart, rbLocalAddress.Document.ContentEnd).Text;
+            // paragraphs come back as line breaks. The line break that ends the last paragraph is
+            // trimmed, or each load would append it as one more empty paragraph.
+            string strSignature = new TextRange(rtbSignature.Document.ContentStart, rtbSignature.Document.ContentEnd).Text.TrimEnd('\r', '\n');
+            string strCorporateAddress = new TextRange(rbCorporateAddress.Document.ContentStart, rbCorporateAddress.Document.ContentEnd).Text.TrimEnd('\r', '\n');
+            string strLocalAddress = new TextRange(rbLocalAddress.Document.ContentStart, rbLocalAddress.Document.ContentEnd).Text.TrimEnd('\r', '\n');
             string strName = txtName.Text;
             string strTitle = txtTitle.Text;
             string strConfig = txtDocumentFolder.Text;
-            string strTerms = new TextRange(rtbTerms.Document.ContentStart, rtbTerms.Document.ContentEnd).Text;
+            string strTerms = new TextRange(rtbTerms.Document.ContentStart, rtbTerms.Document.ContentEnd).Text.TrimEnd('\r', '\n');
 
             cSettings objSettings = new cSettings(strFile, strSignature, strName, strTitle, strCorporateAddress, strLocalAddress, strConfig, strTerms);
 
