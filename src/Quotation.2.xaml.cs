@@ -133,9 +133,8 @@ namespace DalroVia
                                 strAirCoolingType = "A";
 
                             strOptionalPriceGBP = string.Empty;
-                            // Zero is written out directly because "0,0.00" has two integer
-                            // placeholders and would render 0 as "00.00". Otherwise 1234.5 becomes
-                            // "$ 1,234.50". Invariant culture keeps comma grouping and a dot
+                            // Zero is written out directly. Otherwise 1234.5 becomes "$ 1,234.50"
+                            // and 5.5 "$ 5.50". Invariant culture keeps comma grouping and a dot
                             // decimal whatever the user's locale.
                             if (dblOptionalPrice == 0)
                             {
@@ -143,7 +142,7 @@ namespace DalroVia
                             }
                             else
                             {
-                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
 
                             alOptEquipment.Add(new cOptEquipment(Convert.ToInt32(drow["OEID"]), strOptionalEquipmentName + " " + strAirCoolingType, strTmpOptionalPrice, intOptEquipType.ToString(), strOptionalPriceGBP, strIsStandard));
@@ -157,7 +156,7 @@ namespace DalroVia
                             }
                             else
                             {
-                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
 
                             #region Standard option without price text
@@ -529,6 +528,8 @@ namespace DalroVia
             catch (Exception ex)
             {
                 ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+                // ManipulateQuoteXML then skips its save, so the file keeps the item as it was.
+                throw;
             }
         }
         #endregion CreateRemoveXMLNode

@@ -170,6 +170,8 @@ namespace DalroVia
                     {
                         Mouse.OverrideCursor = null;
                     }
+                    // A failed load clears the flag too.
+                    blOpenFlag = false;
 
                     ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
                 }
@@ -655,9 +657,9 @@ namespace DalroVia
                     if (lbl != null) lbl.Content = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intMOdelId, blGetCondensorId()).Rows[0]["ProductName"].ToString();
 
                     lbl = GetLabel(intItemNo, "lblBasePrice");
-                    // "0,0.00" always shows at least two integer digits. For example, 1200 gives
-                    // "1,200.00" and 5 gives "05.00".
-                    if (lbl != null) lbl.Content = "$ " + dblBasePrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                    // "#,0.00" groups thousands and keeps one integer digit. For example, 1200
+                    // gives "1,200.00" and 5 gives "5.00".
+                    if (lbl != null) lbl.Content = "$ " + dblBasePrice.ToString("#,0.00", CultureInfo.InvariantCulture);
 
                     lbl = GetLabel(intItemNo, "lblTmpBasePrice");
                     // The stored copy has no grouping and uses the current culture's decimal
@@ -689,7 +691,7 @@ namespace DalroVia
                 }
 
                 // The total is worked out once, after every item row has been built.
-                lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
                 gcGlobalConfiguration.SendLogs("End of ReGenerateQuantityControl function");
             }
             catch (Exception ex)
@@ -774,7 +776,7 @@ namespace DalroVia
                 {
                     // The file is named after the quotation number in the configured folder. An
                     // existing file with that name is overwritten.
-                    strMELRONIXFile = strInitialFolder + "\\" + txtQuotation.Text + ".zks";
+                    strMELRONIXFile = strInitialFolder + "\\" + txtQuotation.Text.Trim() + ".zks";
                     
                     File.Copy(strTmpMELRONIXFile, strMELRONIXFile, true);
 

@@ -67,6 +67,8 @@ namespace DalroVia
                     txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
 
+                    // Removed first, so that each model selection leaves one handler, not one more.
+                    txtInletFlow.PreviewTextInput -= new System.Windows.Input.TextCompositionEventHandler(NumberValidationTextBox);
                     txtInletFlow.PreviewTextInput += new System.Windows.Input.TextCompositionEventHandler(NumberValidationTextBox);
 
                     if (rbMetric.IsChecked == true)
@@ -74,23 +76,27 @@ namespace DalroVia
                         blKeyPressed = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.Return);
 
                         double MinFlow = 0.0, Minpressure = 0.0, Maxpressure = 0.0, MaxTemp = 0.0, Maxambtemp = 10.0;
-                        MinFlow = Convert.ToDouble(txtInletFlow.Text);
+                        // Text that does not parse becomes 0, as in the English branch.
+                        double.TryParse(txtInletFlow.Text, out MinFlow);
 
 
 
-                        Minpressure = Convert.ToDouble(txtInletFlow.Text) / 1.69901;
+                        Minpressure = MinFlow / 1.69901;
 
                         // Celsius is turned to Fahrenheit before the call. For example, 35 °C × 9
                         // / 5 + 32 = 95 °F.
-                        MaxTemp = Convert.ToDouble(txtInletTemp.Text) * 9.0 / 5 + 32;
+                        double.TryParse(txtInletTemp.Text, out MaxTemp);
+                        MaxTemp = MaxTemp * 9.0 / 5 + 32;
 
                         // Dividing by 6.8953 puts the metric pressure on the same scale the
                         // English branch passes directly. For example, 690 / 6.8953 ≈ 100.07.
-                        Maxpressure = Convert.ToDouble(txtInletPress.Text) / 6.8953;
+                        double.TryParse(txtInletPress.Text, out Maxpressure);
+                        Maxpressure = Maxpressure / 6.8953;
 
                         if (txtAmbientTemp != null)
                         {
-                            Maxambtemp = Convert.ToDouble(txtAmbientTemp.Text) * 9.0 / 5 + 32;
+                            double.TryParse(txtAmbientTemp.Text, out Maxambtemp);
+                            Maxambtemp = Maxambtemp * 9.0 / 5 + 32;
                         }
                         else
                         {

@@ -741,6 +741,8 @@ namespace DalroVia
             catch (Exception ex)
             {
                 MelronixComponents.ErrorLogger.LogError(ex, gcGlobalConfiguration.strErrorLoggerPath);
+                // The caller must not show the preview of documents that were not made.
+                throw;
             }
             finally
             {

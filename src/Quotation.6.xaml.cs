@@ -205,12 +205,14 @@ namespace DalroVia
                                 {
                                     // Removal head condenser cannot be combined with air cooling,
                                     // so it is deselected and no price is added. The deselection
-                                    // raises a removal event that also returns early while air
-                                    // cooled is checked, so the round trip leaves the price
-                                    // unchanged.
+                                    // raises a removal event that returns early while
+                                    // blRemovalHeadRefused is set, so the round trip leaves the
+                                    // price unchanged.
                                     if (rbAirCooled.IsChecked == true)
                                     {
+                                        blRemovalHeadRefused = true;
                                         lstOptionalEqui.SelectedItems.Remove(_optEquipment);
+                                        blRemovalHeadRefused = false;
                                         return;
                                     }
 
@@ -306,10 +308,11 @@ namespace DalroVia
                             OEType = _optEquipment.GetType().GetProperty("EquipType").GetValue(_optEquipment, null).ToString();
                             var strOptEqupName = _optEquipment.GetType().GetProperty("OptEqupName").GetValue(_optEquipment, null).ToString();
                             // This mirrors the air-cooled rejection above. Returning here keeps
-                            // RemoveListItems and the price deduction from running for that item.
+                            // RemoveListItems and the price deduction from running for that item,
+                            // whose price was never added. One priced earlier is deducted as usual.
                             if (strOptEqupName.ToUpper() == "REMOVAL HEAD COND.")
                             {
-                                if (rbAirCooled.IsChecked == true)
+                                if (blRemovalHeadRefused)
                                 {
                                     return;
                                 }
@@ -416,7 +419,7 @@ namespace DalroVia
                             lblTemp.Content = (dblBasePrice + dblAddOEPrice).ToString("0.00");
 
                             var lblBasePrice = GetLabel(iniSelectedItemNo, "lblBasePrice");
-                            lblBasePrice.Content = "$ " + (dblBasePrice + dblAddOEPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblBasePrice.Content = "$ " + (dblBasePrice + dblAddOEPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -444,7 +447,7 @@ namespace DalroVia
                             lblTemp.Content = (dblBasePrice - dblAddOEPrice).ToString("0.00");
 
                             var lblBasePrice = GetLabel(iniSelectedItemNo, "lblBasePrice");
-                            lblBasePrice.Content = "$ " + (dblBasePrice - dblAddOEPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblBasePrice.Content = "$ " + (dblBasePrice - dblAddOEPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                     }
                 }
@@ -479,7 +482,8 @@ namespace DalroVia
                         }
                         lblPriceLabel.Content = CheckNetLISTAmount() + " Price";
                         CalculateDiscount(iniSelectedItemNo);
-                        lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                        CalculateMarkup(iniSelectedItemNo);
+                        lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
 
                         DirtyBit();
                     }
@@ -531,7 +535,7 @@ namespace DalroVia
                         if (dblExtAmount > 0)
                         {
                             if (lblExtPrice != null)
-                                lblExtPrice.Content = "$ " + dblExtAmount.ToString("0,0.00", CultureInfo.InvariantCulture);
+                                lblExtPrice.Content = "$ " + dblExtAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -546,7 +550,7 @@ namespace DalroVia
                         if (dblNetAmount > 0)
                         {
                             if (lblExtPrice != null)
-                                lblExtPrice.Content = "$ " + dblNetAmount.ToString("0,0.00", CultureInfo.InvariantCulture);
+                                lblExtPrice.Content = "$ " + dblNetAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
                         }
                         else
                         {
@@ -620,7 +624,7 @@ namespace DalroVia
                     if (dblNewExtAmount > 0)
                     {
                         if (lblExtPrice != null)
-                            lblExtPrice.Content = "$ " + dblNewExtAmount.ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblExtPrice.Content = "$ " + dblNewExtAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
                     }
                     else
                     {
@@ -664,7 +668,7 @@ namespace DalroVia
 
                     dblTotalAmount = CalculateTotalExtPrice();
                     if (dblTotalAmount > 0)
-                        lblTotalAmount.Content = "$ " + dblTotalAmount.ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblTotalAmount.Content = "$ " + dblTotalAmount.ToString("#,0.00", CultureInfo.InvariantCulture);
                     else
                         lblTotalAmount.Content = "$ 0.00";
 
@@ -706,12 +710,11 @@ namespace DalroVia
                 var lblNetPrice = GetLabel(iniItemSelected, "lblNetPrice");
 
                 dblNetPrice = iniQuantity * dblTmpBasePrice;
-                // Zero and negative amounts are written as a literal "$ 0.00". The "0,0.00" format
-                // pads to two integer digits, so 0 would show as "00.00" and 5 as "05.00".
+                // Zero and negative amounts are written as a literal "$ 0.00"; 5 shows as "5.00".
                 if (dblNetPrice > 0)
                 {
                     if (lblNetPrice != null)
-                        lblNetPrice.Content = "$ " + dblNetPrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblNetPrice.Content = "$ " + dblNetPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -725,7 +728,7 @@ namespace DalroVia
                 if (dblExtPrice > 0)
                 {
                     if (lblExtPrice != null)
-                        lblExtPrice.Content = "$ " + dblExtPrice.ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblExtPrice.Content = "$ " + dblExtPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                 }
                 else
                 {

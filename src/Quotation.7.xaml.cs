@@ -78,9 +78,9 @@ namespace DalroVia
             txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
 
 
-            // Text that can't be parsed becomes 0. For dryers, a 0 pressure fails the low-pressure
-            // checks, and a 0 ambient fails the ambient range checks. A missing field keeps its
-            // initial value.
+            // Text that can't be parsed becomes 0, in either unit system. For dryers, a 0 pressure
+            // fails the low-pressure checks, and a 0 ambient fails the ambient range checks. A
+            // missing field keeps its initial value.
             if (txtFlow != null)
                 if (!double.TryParse(txtFlow.Text, out dblFlow))
                 {
@@ -116,17 +116,17 @@ namespace DalroVia
 
                 // Metric entries are converted to cfm, °F and psig first, so one set of limits
                 // serves both unit systems. Flow: 17 / 1.69901 ≈ 10.0 cfm.
-                dblTmpFlow = Convert.ToDouble(txtFlow.Text) / 1.69901; // standard sizing conditions 
+                dblTmpFlow = dblFlow / 1.69901; // standard sizing conditions 
                 // Celsius to Fahrenheit: 37.8 °C × 9 / 5 + 32 ≈ 100.0 °F; 50 °C becomes 122 °F,
                 // which fails the 120 °F limits below.
-                dblTmpInletTemp = Convert.ToDouble(txtInletTemp.Text) * 9 / 5 + 32;
+                dblTmpInletTemp = dblinletTemp * 9 / 5 + 32;
                 // 6.8953 is the kPa-per-psi factor, so 689.5 / 6.8953 ≈ 100.0 psig.
-                dblTmpinletPre = Convert.ToDouble(txtInletPre.Text) / 6.8953;
+                dblTmpinletPre = dblInletPre / 6.8953;
                 // The ambient field may be absent, and then 100 °F is assumed, as in the English
                 // path.
                 if (txtAmbientTemp != null)
                 {
-                    dblTmpAmbientTemp = Convert.ToDouble(txtAmbientTemp.Text) * 9 / 5 + 32;
+                    dblTmpAmbientTemp = dblAmbientTemp * 9 / 5 + 32;
                 }
                 else
                 {
@@ -227,14 +227,14 @@ namespace DalroVia
                     string strMessage = "Maximum pressure is 150 psig (10.3 bar). For higher pressures, please contact the factory. ";
                     string strTitle = "MELRONIXPro 3.1";
                     MessageBoxResult resS = MessageBox.Show(strMessage, strTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
-                    txtInletPre.Text = "100";
+                    txtInletPre.Text = "689.5";
                 }
                 else if (intCatId == 4 && intSubCatId == 54 && dblTmpinletPre > 250)
                 {
                     string strMessage = "Maximum pressure is 250 psig (17.2 bar). For higher pressures, please contact the factory. ";
                     string strTitle = "MELRONIXPro 3.1";
                     MessageBoxResult resS = MessageBox.Show(strMessage, strTitle, MessageBoxButton.OK, MessageBoxImage.Hand);
-                    txtInletPre.Text = "100";
+                    txtInletPre.Text = "689.5";
                 }
                 else if ((intCatId == 1 || intCatId == 4 || intCatId == 5) && (dblTmpAmbientTemp < 45 || dblTmpAmbientTemp > 113))
                 {

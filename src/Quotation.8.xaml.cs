@@ -103,10 +103,11 @@ namespace DalroVia
                             if (!Int32.TryParse(strDiscount.Substring(6).ToString(), out intItemNo)) { intItemNo = 0; }
                             lblPriceLabel.Content = CheckNetLISTAmount() + " Price";
                             CalculateDiscount(intItemNo);
+                            CalculateMarkup(intItemNo);
                             // The total is formatted with the invariant culture, so the separators
                             // do not follow the user's locale. For example, 1234.5 shows as "$
                             // 1,234.50".
-                            lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblTotalAmount.Content = "$ " + CalculateTotalExtPrice().ToString("#,0.00", CultureInfo.InvariantCulture);
                             DirtyBit();
                         }
                     }
@@ -205,6 +206,9 @@ namespace DalroVia
 
             TextBox txtFlow = new TextBox();
             txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
+            // A sizing group without a flow box has no flow50 to derive.
+            if (txtFlow == null)
+                return;
             if (txtFlow != null)
             {
                 if (!double.TryParse(txtFlow.Text, out dbFlow))

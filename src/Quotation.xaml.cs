@@ -48,6 +48,11 @@ namespace DalroVia
         List<cQuantity> liQuantity = new List<cQuantity>();
         bool blDirtyBit = false;
         bool blIncExlItem = false;
+        /// <summary>
+        /// Set while OptionalEquipmentChanged deselects a removal head condenser that was just
+        /// refused under air cooling, so that the removal it raises deducts no price.
+        /// </summary>
+        bool blRemovalHeadRefused = false;
         string strMainQuotationNo = string.Empty;
         double dblOptionalEquipmentPrice = 0;
         bool blItemChanged = false;
@@ -392,7 +397,7 @@ namespace DalroVia
 
                         lblTmpBasePrice.Content = (dblBasePrice - dblPrice).ToString("0.00");
                         Label lblBasePrice = GetLabel(intSelectedItemNo, "lblBasePrice");
-                        lblBasePrice.Content = "$ " + (dblBasePrice - dblPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblBasePrice.Content = "$ " + (dblBasePrice - dblPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         RefreshCalculation();
                     }
                 }
@@ -425,7 +430,7 @@ namespace DalroVia
 
                         lblTmpBasePrice.Content = (dblBasePrice + dblPrice).ToString("0.00");
                         Label lblBasePrice = GetLabel(intSelectedItemNo, "lblBasePrice");
-                        lblBasePrice.Content = "$ " + (dblBasePrice + dblPrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                        lblBasePrice.Content = "$ " + (dblBasePrice + dblPrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         RefreshCalculation();
                     }
                 }
@@ -635,7 +640,7 @@ namespace DalroVia
                         // discards any option or dew-point amounts added earlier for this item.
                         Label lblBasePrice = GetLabel(lstItems.SelectedIndex + 1, "lblBasePrice");
                         if (lblBasePrice != null)
-                            lblBasePrice.Content = "$ " + (dblBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblBasePrice.Content = "$ " + (dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                         Label lblTmpBasePrice = GetLabel(lstItems.SelectedIndex + 1, "lblTmpBasePrice");
                         if (lblTmpBasePrice != null)
                             lblTmpBasePrice.Content = (dblBasePrice).ToString("0.00");
@@ -648,8 +653,8 @@ namespace DalroVia
                         }
                         else
                         {
-                            txtModelBasePrice.Text = "$ " + (dblBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture);
-                            sbSpecification.Append(strSpecName + " : " + strUnits + " " + (dblBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture) + Environment.NewLine);
+                            txtModelBasePrice.Text = "$ " + (dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
+                            sbSpecification.Append(strSpecName + " : " + strUnits + " " + (dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture) + Environment.NewLine);
                         }
                         // txtTMPModelBasePrice keeps the unformatted number for later arithmetic.
                         txtTMPModelBasePrice.Text = dblBasePrice.ToString();
@@ -661,7 +666,7 @@ namespace DalroVia
                     {
                         if (!Double.TryParse(strSpecValue, out dblElementPrice))
                             dblElementPrice = 0;
-                        sbSpecification.Append(strSpecName + " : " + strUnits + " " + (dblElementPrice).ToString("0,0.00", CultureInfo.InvariantCulture) + Environment.NewLine);
+                        sbSpecification.Append(strSpecName + " : " + strUnits + " " + (dblElementPrice).ToString("#,0.00", CultureInfo.InvariantCulture) + Environment.NewLine);
                     }
                     else if (strSpecName.ToUpper() == "REPLACEMENT ELEMENT" || strSpecName.ToUpper() == "ELEMENT")
                     {
@@ -696,7 +701,7 @@ namespace DalroVia
                         lblTmpBasePrice.Content = (dblBasePrice).ToString("0.00");
                         Label lblBasePrice = GetLabel(intSelectedItemNo, "lblBasePrice");
                         if (lblBasePrice != null)
-                            lblBasePrice.Content = "$ " + (dblBasePrice).ToString("0,0.00", CultureInfo.InvariantCulture);
+                            lblBasePrice.Content = "$ " + (dblBasePrice).ToString("#,0.00", CultureInfo.InvariantCulture);
                     }
                 }
                 gcGlobalConfiguration.SendLogs("End Specification Details");

@@ -231,7 +231,8 @@ namespace DalroVia
         }
 
         /// <summary>
-        /// Both the discount branch and the fallback return "LIST".
+        /// Returns "NET" when any txtDiscount box in grdQuantity holds a fraction between 0 and 1,
+        /// otherwise "LIST", as CheckNetLISTAmountQuote does.
         /// </summary>
         private string CheckNetLISTAmount()
         {
@@ -261,7 +262,7 @@ namespace DalroVia
                                 }
                                 if (dTmpDisPer > 0 && dTmpDisPer < 1)
                                 {
-                                    strAmountType = "LIST";
+                                    strAmountType = "NET";
                                     break;
                                 }
                             }
