@@ -187,8 +187,6 @@ namespace DalroVia
             {
                 object Missing = System.Reflection.Missing.Value;
 
-                document = new Document();
-
                 document = applicationclass.Documents.Open(strFullQuotationDoc);
 
                 document.Activate();

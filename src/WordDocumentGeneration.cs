@@ -220,8 +220,8 @@ namespace  DalroVia
 
             #endregion
 
-            // Creating Word Document
-            Word.Document document = new Word.Document();
+            // Word Document : the saved quotation page, opened below
+            Word.Document document = null;
 
             //Path variable
             object fileName = gcGlobalConfiguration.strTemplatePath + "MELRONIX Quotation Page.dot";
@@ -253,6 +253,7 @@ namespace  DalroVia
                     object value3 = System.Reflection.Missing.Value;
                     docQuotation.Close(ref value1, ref value2, ref value3);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(docQuotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
+                    docQuotation = null;    // closed : the finally closes it only when saving it failed
                 }
                 #endregion
 
@@ -381,12 +382,12 @@ namespace  DalroVia
                         // The filter is built by string concatenation, so the id is placed between
                         // single quotes inside DataTable filter syntax.
                         drOptEquipMap = dtOptEquipMapping.Select("Item_Id='" + strItemId + "'");
-                        // This needs at least one mapping row for the item, and only the first
-                        // column of the first match is used as the option id.
-                        strOptId = drOptEquipMap[0][0].ToString();
+                        // Only the first column of the first match is used as the option id. An
+                        // item without a mapping row has no options to list.
+                        strOptId = drOptEquipMap.Length > 0 ? drOptEquipMap[0][0].ToString() : string.Empty;
 
                         System.Data.DataTable dtOptEquipId = BLL_MELRONIX.DistinctOEID(gcGlobalConfiguration.strConnectionString, intProdId);
-                        if (dtOptEquipId.Rows.Count > 0)
+                        if (dtOptEquipId.Rows.Count > 0 && strOptId != string.Empty)
                         {
                             foreach (System.Data.DataRow dtRow in dtOptEquipId.Rows)
                             {
@@ -558,8 +559,16 @@ namespace  DalroVia
                 object value1 = System.Reflection.Missing.Value;
                 object value2 = System.Reflection.Missing.Value;
                 object value3 = System.Reflection.Missing.Value;
-                document.Close(ref value1, ref value2, ref value3);
-                if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                if (docQuotation != null)
+                {
+                    docQuotation.Close(ref value1, ref value2, ref value3);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(docQuotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
+                }
+                if (document != null)
+                {
+                    document.Close(ref value1, ref value2, ref value3);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                }
                 // Resetting here as well leaves the counter at 1 even after a failure partway
                 // through the table.
                 intRowCounter = 1;
@@ -611,8 +620,8 @@ namespace  DalroVia
 
              #endregion
 
-            // creating instance - so we can open the word doc with this instance.
-            Word.Document document = new Word.Document();       // create instance for Word.Document
+            // the cover page's document : the template, opened below
+            Word.Document document = null;
 
             try
             {
@@ -755,6 +764,7 @@ namespace  DalroVia
                 // releasing the document - after closing it..
                 if (document != null)
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
+                document = null;    // closed and released : the finally closes it only on a failure before this
 
                 //Search and replace other variabes
                 SearchAndReplace(strCoverPage, dicKeywords, strMELRONIXLogo);
@@ -768,6 +778,7 @@ namespace  DalroVia
             {
                 if (document != null)
                 {
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
             }
@@ -942,7 +953,7 @@ namespace  DalroVia
             tblWordTable.Rows[intRowCounter].Cells[2].Range.Text = strSecond;       // anything as a val is passed - its put as a val onto each column
             tblWordTable.Rows[intRowCounter].Cells[2].Range.Bold = 0;               // cant be bold..
             tblWordTable.Rows[intRowCounter].Cells[2].Range.Font.Name = "Arial";    // style of all of them must be same
-            tblWordTable.Rows[intRowCounter].Cells[3].Range.Font.Size = 10f;
+            tblWordTable.Rows[intRowCounter].Cells[2].Range.Font.Size = 10f;
 
             tblWordTable.Rows[intRowCounter].Cells[3].Range.Text = strThird;        // anything as a val is passed - its put as a val onto each column
             // Only the third column can be bold. The fourth column is right-aligned so that
@@ -950,7 +961,7 @@ namespace  DalroVia
             tblWordTable.Rows[intRowCounter].Cells[3].Range.Bold = intBold;                 // have to pass in - that why criretia is set
             tblWordTable.Rows[intRowCounter].Cells[3].Range.ParagraphFormat.Alignment = Word.WdParagraphAlignment.wdAlignParagraphLeft; // alignment is left...
             tblWordTable.Rows[intRowCounter].Cells[3].Range.Font.Name = "Arial";    // style of all of them must be same
-            tblWordTable.Rows[intRowCounter].Cells[4].Range.Font.Size = 10f;
+            tblWordTable.Rows[intRowCounter].Cells[3].Range.Font.Size = 10f;
 
             tblWordTable.Rows[intRowCounter].Cells[4].Range.Text = strFourth;           // anything as a val is passed - its put as a val onto each column
             tblWordTable.Rows[intRowCounter].Cells[4].Range.Bold = 0;                   // cant be bold..
@@ -1213,7 +1224,7 @@ namespace  DalroVia
                 string ImagePath = System.IO.Path.Combine(System.Environment.CurrentDirectory, path);
 
                 // takes the image from the provided path...
-                System.Drawing.Image objImage = System.Drawing.Image.FromFile(ImagePath);
+                using System.Drawing.Image objImage = System.Drawing.Image.FromFile(ImagePath);
 
                 int imageWidth = objImage.Width;
                 int imageHeight = objImage.Height;

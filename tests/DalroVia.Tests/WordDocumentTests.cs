@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using Microsoft.Office.Interop.Word;
 using Xunit;
 
@@ -76,9 +77,9 @@ namespace DalroVia.Tests
         }
 
         /// <summary>
-        /// One item of a saved quote, as the Quotation window writes it, on a product database of its model.
+        /// One item of a saved quote, as the Quotation window writes it, and any more items, on a product database of its model.
         /// </summary>
-        private DataSet SavedQuote()
+        private DataSet SavedQuote(string strMoreItems = "")
         {
             gcSettings.strConnectionString = DatabaseTests.BuildDatabase(strFolder, @"
 INSERT INTO SubCategory VALUES (1, 1, 'Cycling', 1);
@@ -91,22 +92,25 @@ INSERT INTO OptionalEquipment VALUES (3, 2, 1, 'Water Cooled', '250', 'N');");
 <ModelID>3</ModelID><Qty>2</Qty><Discount>0.6</Discount><Markup>20</Markup><Flow>100</Flow><InletPressure>100</InletPressure><InletTemp>100</InletTemp>
 <AmbientAirTemp>90</AmbientAirTemp><OutLetDewPoint38>0</OutLetDewPoint38><OutLetDewPoint50 /><PressureDrop>2</PressureDrop><PurgeRate /><OutletFlow />
 <FilterGrade /><BasePrice>1000</BasePrice><OptionalEquipment><OptEquipChild OEID=""2"" Price=""250"" OptEquipName=""Water Cooled"" EquipType=""1"" />
-</OptionalEquipment></Item><MasterData><QuoteNo>Q100</QuoteNo><CustomerNo>C1</CustomerNo></MasterData></Quotation>");
+</OptionalEquipment></Item>" + strMoreItems + @"<MasterData><QuoteNo>Q100</QuoteNo><CustomerNo>C1</CustomerNo></MasterData></Quotation>");
             return new BLL_MELRONIXClient.BLL_MELRONIX(strFolder).GetDataSetFromXML(strFolder + "Q100.xml");
         }
 
-        [Fact]
-        public void AddQuotationPageListsTheSavedQuoteAtNetPrices()
+        private string QuotationPage(DataSet dsQuote)
         {
-            DataSet dsQuote = SavedQuote();
             DataTable dtSettings = new DataTable();
             dtSettings.Columns.Add("Signature");
             dtSettings.Columns.Add("RetAddTitle");
             dtSettings.Rows.Add("J. Doe", "MELRONIX");
 
             wdgDocument.AddQuotationPage(new Application(), dsQuote.Tables["Item"], dsQuote.Tables["OptionalEquipment"], dsQuote.Tables["OptEquipChild"], dtSettings, strFolder + "Q100 QuotationPage.doc");
+            return File.ReadAllText(strFolder + "Q100 QuotationPage.doc");
+        }
 
-            string strPage = File.ReadAllText(strFolder + "Q100 QuotationPage.doc");
+        [Fact]
+        public void AddQuotationPageListsTheSavedQuoteAtNetPrices()
+        {
+            string strPage = QuotationPage(SavedQuote());
             // 1000 at multiplier 0.6 and markup 20 is 750; the option's 250 gives 187.50; two of them
             Assert.Matches(@"MELRONIX Model 50HSA  Cycling\\cell.*\$ 750\.00", strPage);
             Assert.Matches(@"Water Cooled\\cell.*\$ 187\.50", strPage);
@@ -114,6 +118,30 @@ INSERT INTO OptionalEquipment VALUES (3, 2, 1, 'Water Cooled', '250', 'N');");
             Assert.Contains("$ 1,875.00", strPage.Substring(strPage.IndexOf("Total NET Price")));
             Assert.Contains(@"\b NET Price\cell", strPage);
             Assert.False(Directory.Exists(strFolder + "ErrorLogs"));
+        }
+
+        [Fact]
+        public void AddQuotationPageListsAnItemWithoutOptionalEquipment()
+        {
+            string strPage = QuotationPage(SavedQuote(@"<Item><Element>2</Element><SubCatId>1</SubCatId><ModelID>3</ModelID><Qty>1</Qty><BasePrice>1000</BasePrice></Item>"));
+
+            // the first item's 1,875.00 and the second's list price of 1000
+            Assert.Matches(@"Total NET Price\\cell.*\$ 2,875\.00", strPage);
+        }
+
+        [Fact]
+        public void PagesThatCannotBeSavedLeaveNoDocumentOpen()
+        {
+            DataSet dsQuote = SavedQuote();
+            BLL_MELRONIXClient.BLL_MELRONIX objBLL = new BLL_MELRONIXClient.BLL_MELRONIX(strFolder);
+            DataTable dtSettings = objBLL.GetDataSetFromXML(Path.Combine(AppContext.BaseDirectory, "AddressBook", "Settings.xml")).Tables[0];
+            Application wrdApp = new Application();
+
+            // the quotation folder is missing: neither page can be saved, and neither may stay open in Word
+            wdgDocument.AddCoverPage(wrdApp, dsQuote.Tables["MasterData"], dsQuote.Tables["Item"], dtSettings, objBLL.GetDataSetFromXML(Path.Combine(AppContext.BaseDirectory, "AddressBook", "AddressBook.xml")), strFolder + "none/Q100 CoverPage.doc", "NET");
+            wdgDocument.AddQuotationPage(wrdApp, dsQuote.Tables["Item"], dsQuote.Tables["OptionalEquipment"], dsQuote.Tables["OptEquipChild"], dtSettings, strFolder + "none/Q100 QuotationPage.doc");
+
+            Assert.Throws<COMException>(() => wrdApp.ActiveDocument);
         }
 
         [Fact]
