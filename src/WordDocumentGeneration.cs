@@ -354,7 +354,7 @@ namespace  DalroVia
                     else
                     {
                         //Adding row to word table.
-                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdId + strFilterGrade + "  " + strSubCategory, "$ " + dblDiscount.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdId + strFilterGrade + "  " + strSubCategory, "$ " + dblDiscount.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                     }
 
                     // This amount comes from the item row's BasePrice. It is added even when the
@@ -433,7 +433,7 @@ namespace  DalroVia
                                     }
                                     else
                                     {
-                                        strTotalAmount = "$ " + dblDiscount.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture);
+                                        strTotalAmount = "$ " + dblDiscount.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                                     }
                                     if (dtMaster["OptEquipName"].ToString().ToUpper() == "STANDARD")
                                     {
@@ -511,7 +511,7 @@ namespace  DalroVia
                     {
                         //Adding Subtotal Row to word table.
                         wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strProdId + strFilterGrade + "  " + strSubCategory
-                            + " (quantity of " + intQty + ")", "$ " + dblSubTotal.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                            + " (quantity of " + intQty + ")", "$ " + dblSubTotal.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                     }
                     //end
                     //Full line.
@@ -536,7 +536,7 @@ namespace  DalroVia
                 }
                 else
                 {
-                    wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Total " + strNetok, "$ " + dblFinalTotal.ToString("0,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                    wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Total " + strNetok, "$ " + dblFinalTotal.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                 }
                 // The header cell is overwritten only after all rows are added, because the
                 // NET/LIST label is known once the first item has been read. The table needs at
