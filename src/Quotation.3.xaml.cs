@@ -267,7 +267,7 @@ namespace DalroVia
                 // row exists. Otherwise only the customer number is shown.
                 if (strCustomerNo.Trim() != String.Empty)
                 {
-                    DataRow[] drsAB = dsAddressBook.Tables[0].Select("CustNo='" + strCustomerNo + "'");
+                    DataRow[] drsAB = dsAddressBook.Tables[0].Select("CustNo='" + strCustomerNo.Replace("'", "''") + "'");
                     if (drsAB.Count() > 0)
                     {
                         txtCustTitle.Text = drsAB[0]["CustTitle"].ToString();

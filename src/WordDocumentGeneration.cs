@@ -649,7 +649,7 @@ namespace  DalroVia
 
                 // If no customer matches, every customer field stays empty, and so does the inside
                 // address.
-                System.Data.DataRow[] dr = dsCustomer.Tables[0].Select("CustNo='" + strCustomerNo + "'");
+                System.Data.DataRow[] dr = dsCustomer.Tables[0].Select("CustNo='" + strCustomerNo.Replace("'", "''") + "'");
                 if (dr.Count() > 0)
                 {
                     #region "store dataTable values..."
