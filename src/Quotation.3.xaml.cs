@@ -313,9 +313,8 @@ namespace DalroVia
                         strItemId = drItem["Item_Id"].ToString();
                         drs = dtOptEquipMapping.Select("Item_Id='" + strItemId + "'");
                         // The option-set id is taken from the first column of the first mapping
-                        // row. With no mapping row this throws, and the rest of the item is not
-                        // filled.
-                        strOptEquipId = drs[0][0].ToString();
+                        // row. An item without a mapping row has no options to select.
+                        strOptEquipId = drs.Length > 0 ? drs[0][0].ToString() : string.Empty;
 
                         dtDistinctOptEquip = BLL_MELRONIX.DistinctOEID(gcGlobalConfiguration.strConnectionString, ModId);
 
@@ -642,7 +641,8 @@ namespace DalroVia
                     {
                         strItemId = dr["Item_Id"].ToString();
                         drs = dtOptEquipMapping.Select("Item_Id='" + strItemId + "'");
-                        strOptEquipId = drs[0][0].ToString();
+                        // An item without a mapping row has no option prices to add.
+                        strOptEquipId = drs.Length > 0 ? drs[0][0].ToString() : string.Empty;
 
                         foreach (DataRow drOpt in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}'", strOptEquipId)))
                         {
