@@ -71,14 +71,15 @@ namespace DalroVia
                 // When the executable path has a folder named "bin" in any case, these four paths
                 // are rooted at the folder above the first one. For example, "C:\Dev\App\bin\Debug"
                 // gives "C:\Dev\App\" plus the setting, and "C:\Cabinet\App" is not cut.
-                if ((strAppDirectory + "\\").ToUpper().Contains("\\BIN\\"))
+                int intBinFolder = (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase);
+                if (intBinFolder >= 0)
                 {
                     // Substring keeps the trailing backslash before "bin", so no separator is
                     // added here, unlike the else branch.
-                    strAddressBook = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("AddressBook");
-                    strTemplatePath = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("TemplatePath");
-                    strEnergySaving = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("EnergySaving");
-                    strMELRONIXLogo = strAppDirectory.Substring(0, (strAppDirectory + "\\").IndexOf("\\bin\\", StringComparison.OrdinalIgnoreCase) + 1) + ConfigurationManager.AppSettings.Get("MELRONIXLogo");
+                    strAddressBook = strAppDirectory.Substring(0, intBinFolder + 1) + ConfigurationManager.AppSettings.Get("AddressBook");
+                    strTemplatePath = strAppDirectory.Substring(0, intBinFolder + 1) + ConfigurationManager.AppSettings.Get("TemplatePath");
+                    strEnergySaving = strAppDirectory.Substring(0, intBinFolder + 1) + ConfigurationManager.AppSettings.Get("EnergySaving");
+                    strMELRONIXLogo = strAppDirectory.Substring(0, intBinFolder + 1) + ConfigurationManager.AppSettings.Get("MELRONIXLogo");
                 }
                 else
                 {

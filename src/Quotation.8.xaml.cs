@@ -209,11 +209,8 @@ namespace DalroVia
             // A sizing group without a flow box has no flow50 to derive.
             if (txtFlow == null)
                 return;
-            if (txtFlow != null)
-            {
-                if (!double.TryParse(txtFlow.Text, out dbFlow))
-                    dbFlow = 0;
-            }
+            if (!double.TryParse(txtFlow.Text, out dbFlow))
+                dbFlow = 0;
             strtxtszflow38 = txtFlow.Text;
             if (rbEnglish != null || rbMetric != null)
             {
