@@ -100,7 +100,7 @@ namespace DalroVia
                             // The item number is read from the selected item's text after its
                             // first six characters, and anything unparsable becomes 0. Text
                             // shorter than six characters throws, and the catch below logs it.
-                            if (!Int32.TryParse(strDiscount.Substring(6).ToString(), out intItemNo)) { intItemNo = 0; }
+                            if (!Int32.TryParse(strDiscount.Substring(6), out intItemNo)) { intItemNo = 0; }
                             lblPriceLabel.Content = CheckNetLISTAmount() + " Price";
                             CalculateDiscount(intItemNo);
                             CalculateMarkup(intItemNo);
@@ -917,7 +917,7 @@ namespace DalroVia
                             txtBox = (TextBox)ctrl;
                             if (txtBox != null)
                             {
-                                if (!Int32.TryParse(txtBox.Text.ToString(), out intQty))
+                                if (!Int32.TryParse(txtBox.Text, out intQty))
                                 {
                                     MessageBox.Show("Quanity is invalid.", gcGlobalConfiguration.strProjectName, MessageBoxButton.OK, MessageBoxImage.Error);
                                     txtBox.Focus();

@@ -405,7 +405,7 @@ namespace DalroVia
                                             strName = strName + strGroup;
 
 
-                                            optEquipList.Add(new cOptEquipment(Convert.ToInt32(OEItemInner.OEId), strName, OEItemInner.Price, OEItemInner.EquipType, OEItemInner.EquipPrice, OEItemInner.IsStandard));
+                                            optEquipList.Add(new cOptEquipment(OEItemInner.OEId, strName, OEItemInner.Price, OEItemInner.EquipType, OEItemInner.EquipPrice, OEItemInner.IsStandard));
                                         }
 
                                         // With no items, ItemsSource stays null and the list is
@@ -716,7 +716,7 @@ namespace DalroVia
                 strSelectedValue = itm.ToString();
             }
 
-            if (int.TryParse(strSelectedValue.Substring(6).ToString(), out intSelectedIndex) == false)
+            if (int.TryParse(strSelectedValue.Substring(6), out intSelectedIndex) == false)
             {
                 intSelectedIndex = 0;
             }
@@ -755,7 +755,7 @@ namespace DalroVia
                 {
                     if (UpdateQuotationNo(strAddressBook))
                     {
-                        BLL_MELRONIX.UpdateQuotationInformation(strAddressBook, txtQuotation.Text.ToString().Trim());
+                        BLL_MELRONIX.UpdateQuotationInformation(strAddressBook, txtQuotation.Text.Trim());
                     }
                     else
                     {

@@ -407,7 +407,7 @@ namespace DalroVia
                     if (_optEquipment != null)
                     {
                         var Equipment = (MELRONIXStructure.cOptEquipment)_optEquipment[0];
-                        if (!double.TryParse(Equipment.Price.ToString(), out dblAddOEPrice))
+                        if (!double.TryParse(Equipment.Price, out dblAddOEPrice))
                             dblAddOEPrice = 0;
                         lblTemp = GetLabel(iniSelectedItemNo, "lblTmpBasePrice");
                         if (lblTemp != null)
@@ -434,7 +434,7 @@ namespace DalroVia
                     if (_optEquipment != null)
                     {
                         var Equipment = (MELRONIXStructure.cOptEquipment)_optEquipment[0];
-                        if (!double.TryParse(Equipment.Price.ToString(), out dblAddOEPrice))
+                        if (!double.TryParse(Equipment.Price, out dblAddOEPrice))
                             dblAddOEPrice = 0;
                         lblTemp = GetLabel(iniSelectedItemNo, "lblTmpBasePrice");
                         if (lblTemp != null)
@@ -476,7 +476,7 @@ namespace DalroVia
                         // The item number is parsed from the text after the first six characters
                         // of the selected item's ToString(). A shorter string throws and is
                         // logged, and unparseable text gives item 0.
-                        if (!int.TryParse(strSelectedItemNo.Substring(6).ToString(), out iniSelectedItemNo))
+                        if (!int.TryParse(strSelectedItemNo.Substring(6), out iniSelectedItemNo))
                         {
                             iniSelectedItemNo = 0;
                         }

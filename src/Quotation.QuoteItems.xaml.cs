@@ -223,7 +223,7 @@ namespace DalroVia
                             dtOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Air Cooled", "OptEqupName");
                             if (dtOptEquipmentItem != null)
                             {
-                                if (!double.TryParse(dtOptEquipmentItem.Price.ToString(), out dblOptionalPrice))
+                                if (!double.TryParse(dtOptEquipmentItem.Price, out dblOptionalPrice))
                                     dblOptionalPrice = 0;
 
                                 dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblOptionalPrice;
@@ -235,7 +235,7 @@ namespace DalroVia
                             dtOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Water Cooled", "OptEqupName");
                             if (dtOptEquipmentItem != null)
                             {
-                                if (!double.TryParse(dtOptEquipmentItem.Price.ToString(), out dblOptionalPrice))
+                                if (!double.TryParse(dtOptEquipmentItem.Price, out dblOptionalPrice))
                                     dblOptionalPrice = 0;
 
                                 dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblOptionalPrice;
@@ -426,7 +426,7 @@ namespace DalroVia
                     itemChilds.Add(new XElement("PurgeRate", strPurgeRate));
                     itemChilds.Add(new XElement("OutletFlow", strOutletflow));
                     itemChilds.Add(new XElement("FilterGrade", strFilterGrade));
-                    itemChilds.Add(new XElement("BasePrice", txtTMPModelBasePrice.Text.ToString()));
+                    itemChilds.Add(new XElement("BasePrice", txtTMPModelBasePrice.Text));
 
                     XElement itemChildOptEquips = new XElement("OptionalEquipment");
 
@@ -595,7 +595,7 @@ namespace DalroVia
                 // Labels have the form "Item #n", and "Item #" is six characters, so "Item #3"
                 // yields "3". With no selection, the empty string makes Substring throw; the catch
                 // logs it and no document is generated.
-                if (!int.TryParse(strItemNumber.Substring(6).ToString(), out intItemNumber))
+                if (!int.TryParse(strItemNumber.Substring(6), out intItemNumber))
                 {
                     intItemNumber = 0;
                 }
@@ -804,7 +804,7 @@ namespace DalroVia
                     }
 
                     // With no selection the number stays 0.
-                    if (!int.TryParse(strItemNumber.Substring(6).ToString(), out iCountItemToBeDeleted))
+                    if (!int.TryParse(strItemNumber.Substring(6), out iCountItemToBeDeleted))
                     {
                         iCountItemToBeDeleted = 0;
                     }

@@ -617,7 +617,7 @@ namespace DalroVia
                     // The item number is parsed from the list text starting at index 6, so
                     // "xxxxxx7" gives 7. Text of exactly six characters or a non-number gives 0,
                     // and shorter text throws into the catch below.
-                    if (!int.TryParse(strItem.Substring(6).ToString(), out intItem)) intItem = 0;
+                    if (!int.TryParse(strItem.Substring(6), out intItem)) intItem = 0;
 
                     if (e.RemovedItems.Count > 0)
                     {
@@ -629,7 +629,7 @@ namespace DalroVia
                         {
                             string strRItem = removedItems[0].ToString();
                             int intRItem = 0;
-                            if (!int.TryParse(strRItem.Substring(6).ToString(), out intRItem)) intRItem = 0;
+                            if (!int.TryParse(strRItem.Substring(6), out intRItem)) intRItem = 0;
                             if (intRItem > 0) ManipulateQuoteXML(intRItem.ToString(), "I");
                         }
                     }

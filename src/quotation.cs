@@ -421,7 +421,7 @@ namespace DalroVia
                         strItemName = strItemName.Substring(0, strItemName.Length - 1).Trim();
                     }
                     strItemName += strElementChar;
-                    lstSource.Add(new cOptEquipment(Convert.ToInt32(item.OEId), strItemName, item.Price, item.EquipType, item.EquipPrice, item.IsStandard));
+                    lstSource.Add(new cOptEquipment(item.OEId, strItemName, item.Price, item.EquipType, item.EquipPrice, item.IsStandard));
                 }
 
                 // With an empty list the source stays null rather than bound to an empty list.
