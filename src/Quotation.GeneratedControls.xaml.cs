@@ -85,7 +85,7 @@ namespace DalroVia
         {
             if (e.Key == Key.Return)
             {
-                string strDiscount = string.Empty;
+                string strSelectedItem = string.Empty;
                 try
                 {
                     // Nothing is recalculated unless a list item is selected.
@@ -96,11 +96,11 @@ namespace DalroVia
                         selectedItem = lstItems.SelectedItem;
                         if (selectedItem != null)
                         {
-                            strDiscount = selectedItem.ToString();
+                            strSelectedItem = selectedItem.ToString();
                             // The item number is read from the selected item's text after its
                             // first six characters, and anything unparsable becomes 0. Text
                             // shorter than six characters throws, and the catch below logs it.
-                            if (!Int32.TryParse(strDiscount.Substring(6), out intItemNo)) { intItemNo = 0; }
+                            if (!Int32.TryParse(strSelectedItem.Substring(6), out intItemNo)) { intItemNo = 0; }
                             lblPriceLabel.Content = CheckNetLISTAmount() + " Price";
                             CalculateDiscount(intItemNo);
                             CalculateMarkup(intItemNo);
@@ -216,29 +216,29 @@ namespace DalroVia
             {
                 if (rbEnglish.IsChecked == true)
                 {
-                    // The paired values 10 and 13.8 (10 × 1.38) leave strFlagszflow30 as it is.
+                    // The paired values 10 and 13.8 (10 × 1.38) leave blFlagszflow38 as it is.
                     // Any other flow text sets it.
                     if (txtFlow.Text == "10")
                     {
                     }
                     else
                     {
-                        strFlagszflow30 = true;
+                        blFlagszflow38 = true;
                     }
                     dbFlow50 = dbFlow * 1.38;
-                    // When strFlagszflow50 was set by an edit of txtFlow50, the saved
+                    // When blFlagszflow50 was set by an edit of txtFlow50, the saved
                     // strtxtszflow50 text is written back unchanged and both flags are cleared.
                     // This keeps a typed flow50 value from being replaced by the recomputed,
                     // rounded one.
-                    if (strFlagszflow50 == true)
+                    if (blFlagszflow50 == true)
                     {
-                        strFlagszflow50 = false;
-                        strFlagszflow30 = false;
+                        blFlagszflow50 = false;
+                        blFlagszflow38 = false;
                         txtFlow50.Text = strtxtszflow50;
                     }
                     else
                     {
-                        strFlagszflow50 = false;
+                        blFlagszflow50 = false;
                         txtFlow50.Text = Convert.ToString(Math.Round(dbFlow50, 1));
 
                     }
@@ -250,19 +250,19 @@ namespace DalroVia
                     }
                     else
                     {
-                        strFlagszflow30 = true;
+                        blFlagszflow38 = true;
                     }
                     dbFlow50 = dbFlow * 1.38;
 
-                    if (strFlagszflow50 == true)
+                    if (blFlagszflow50 == true)
                     {
-                        strFlagszflow50 = false;
-                        strFlagszflow30 = false;
+                        blFlagszflow50 = false;
+                        blFlagszflow38 = false;
                         txtFlow50.Text = strtxtszflow50;
                     }
                     else
                     {
-                        strFlagszflow50 = false;
+                        blFlagszflow50 = false;
                         txtFlow50.Text = Convert.ToString(Math.Round(dbFlow50, 1));
 
                     }
@@ -281,7 +281,7 @@ namespace DalroVia
             try
             {
                 // The raw flow50 text is saved first, so txtSZ_TextChanged can restore it exactly
-                // when strFlagszflow50 is set.
+                // when blFlagszflow50 is set.
                 strtxtszflow50 = txtFlow50.Text;
                 double dbFlow50 = 0;
                 double dbFlow = 0;
@@ -308,21 +308,21 @@ namespace DalroVia
                         }
                         else
                         {
-                            strFlagszflow50 = true;
+                            blFlagszflow50 = true;
                         }
-                        // When strFlagszflow30 is set, txtFlow gets back its saved text
+                        // When blFlagszflow38 is set, txtFlow gets back its saved text
                         // strtxtszflow38 instead of a value recalculated from flow50, and both
                         // flags are cleared.
-                        if (strFlagszflow30 == true)
+                        if (blFlagszflow38 == true)
                         {
-                            strFlagszflow30 = false;
-                            strFlagszflow50 = false;
+                            blFlagszflow38 = false;
+                            blFlagszflow50 = false;
                             txtFlow.Text = strtxtszflow38;
                         }
                         else
                         {
                             dbFlow = (dbFlow50 / 1.38);
-                            strFlagszflow30 = false;
+                            blFlagszflow38 = false;
                             txtFlow.Text = Convert.ToString(Math.Round(dbFlow, MidpointRounding.AwayFromZero));
                         }
                     }
@@ -333,18 +333,18 @@ namespace DalroVia
                         }
                         else
                         {
-                            strFlagszflow50 = true;
+                            blFlagszflow50 = true;
                         }
-                        if (strFlagszflow30 == true)
+                        if (blFlagszflow38 == true)
                         {
-                            strFlagszflow30 = false;
-                            strFlagszflow50 = false;
+                            blFlagszflow38 = false;
+                            blFlagszflow50 = false;
                             txtFlow.Text = strtxtszflow38;
                         }
                         else
                         {
                             dbFlow = (dbFlow50 / 1.38);
-                            strFlagszflow30 = false;
+                            blFlagszflow38 = false;
                             if (txtFlow != null) txtFlow.Text = Convert.ToString(Math.Round(dbFlow, MidpointRounding.AwayFromZero));
                         }
                     }
@@ -554,7 +554,7 @@ namespace DalroVia
 
             if (selectedCatItem != null && selectedSubCatItem != null)
             {
-                int intCat3 = (int)selectedSubCatItem.GetType()
+                int intSizingGroupId = (int)selectedSubCatItem.GetType()
                              .GetProperty("SizingConditionGroupID")
                              .GetValue(selectedSubCatItem, null);
 
@@ -567,7 +567,7 @@ namespace DalroVia
                 int intTop = 3;
                 string strSZControlLabel = string.Empty;
                 string strSizingConditionName, strUnitName, strSZControlText, strSZUnitControlLabel;
-                dtSizingCondition = BLL_MELRONIX.GetSizingConditionRT(gcGlobalConfiguration.strConnectionString, intCatId, blGetCondensorId(), intCat3);
+                dtSizingCondition = BLL_MELRONIX.GetSizingConditionRT(gcGlobalConfiguration.strConnectionString, intCatId, blGetCondensorId(), intSizingGroupId);
                 foreach (DataRow drSizingCondition in dtSizingCondition.Rows)
                 {
                     strSizingConditionName = Convert.ToString(drSizingCondition["SizingConditionName"]);
@@ -720,12 +720,12 @@ namespace DalroVia
                 object selectedItem = lstSubCategory.SelectedItem;
                 // With no subcategory selected this reflection call throws, and the catch returns
                 // an empty prefix.
-                int intSz3 = (int)selectedItem.GetType()
+                int intSizingGroupId = (int)selectedItem.GetType()
                             .GetProperty("SizingConditionGroupID")
                             .GetValue(selectedItem, null);
                 // A group letter is returned only for sizing condition groups 3, 4, 5 and 15.
                 // Every other group gets an empty prefix.
-                switch (intSz3)
+                switch (intSizingGroupId)
                 {
                     case 3:
                     case 4:
@@ -877,7 +877,6 @@ namespace DalroVia
         private ListBox GetListBox(string strGroupBoxName)
         {
             GroupBox grp;
-            ListBox lstListBox;
 
             UIElementCollection ctrGridChildren2 = grdOptionalEqui.Children;
             foreach (UIElement ui in ctrGridChildren2)
@@ -889,9 +888,7 @@ namespace DalroVia
                     // catch, so a null header throws to the caller.
                     if (grp.Header.ToString().ToUpper() == strGroupBoxName.ToUpper())
                     {
-                        grp = (GroupBox)ui;
-                        lstListBox = lstFindListBox(grp);
-                        return lstListBox;
+                        return lstFindListBox(grp);
                     }
                 }
             }
@@ -938,7 +935,7 @@ namespace DalroVia
 
         private void rbMetric_Checked(object sender, RoutedEventArgs e)
         {
-            strEnglishChecked = true;
+            blMetricChecked = true;
             GenerateSZControls();
             double dbSZFlow = 0;
             double dbSZInletTemp = 0;

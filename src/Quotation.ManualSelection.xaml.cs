@@ -75,40 +75,40 @@ namespace DalroVia
                     {
                         blKeyPressed = System.Windows.Input.Keyboard.IsKeyDown(System.Windows.Input.Key.Return);
 
-                        double MinFlow = 0.0, Minpressure = 0.0, Maxpressure = 0.0, MaxTemp = 0.0, Maxambtemp = 10.0;
+                        double dblMetricFlow = 0.0, dblFlowScfm = 0.0, dblInletPressurePsig = 0.0, dblInletTempF = 0.0, dblAmbientTempF = 10.0;
                         // Text that does not parse becomes 0, as in the English branch.
-                        double.TryParse(txtInletFlow.Text, out MinFlow);
+                        double.TryParse(txtInletFlow.Text, out dblMetricFlow);
 
 
 
-                        Minpressure = MinFlow / 1.69901;
+                        dblFlowScfm = dblMetricFlow / 1.69901;
 
                         // Celsius is turned to Fahrenheit before the call. For example, 35 °C × 9
                         // / 5 + 32 = 95 °F.
-                        double.TryParse(txtInletTemp.Text, out MaxTemp);
-                        MaxTemp = MaxTemp * 9.0 / 5 + 32;
+                        double.TryParse(txtInletTemp.Text, out dblInletTempF);
+                        dblInletTempF = dblInletTempF * 9.0 / 5 + 32;
 
                         // Dividing by 6.8953 puts the metric pressure on the same scale the
                         // English branch passes directly. For example, 690 / 6.8953 ≈ 100.07.
-                        double.TryParse(txtInletPress.Text, out Maxpressure);
-                        Maxpressure = Maxpressure / 6.8953;
+                        double.TryParse(txtInletPress.Text, out dblInletPressurePsig);
+                        dblInletPressurePsig = dblInletPressurePsig / 6.8953;
 
                         if (txtAmbientTemp != null)
                         {
-                            double.TryParse(txtAmbientTemp.Text, out Maxambtemp);
-                            Maxambtemp = Maxambtemp * 9.0 / 5 + 32;
+                            double.TryParse(txtAmbientTemp.Text, out dblAmbientTempF);
+                            dblAmbientTempF = dblAmbientTempF * 9.0 / 5 + 32;
                         }
                         else
                         {
                             // The default of 100 is already Fahrenheit, the same default
                             // dblAmbientTemp gets in the English branch.
-                            Maxambtemp = 100.0;
+                            dblAmbientTempF = 100.0;
                         }
 
                         // The arguments are in the same order as the English call, with
                         // temperatures already in Fahrenheit, so both branches feed
                         // ManualSelection the same scales.
-                        dblValue = BLL_MELRONIX.ManualSelection(gcGlobalConfiguration.strConnectionString, Minpressure, Maxpressure, Maxambtemp, MaxTemp, sizingconditionid, catId, intModelID, blGetDewpoint(),blGetCondensorId());
+                        dblValue = BLL_MELRONIX.ManualSelection(gcGlobalConfiguration.strConnectionString, dblFlowScfm, dblInletPressurePsig, dblAmbientTempF, dblInletTempF, sizingconditionid, catId, intModelID, blGetDewpoint(),blGetCondensorId());
                             // The outputs are chosen by category and sizing-condition group. Any
                             // pair not listed runs the selection but changes no box and shows no
                             // message.
@@ -125,8 +125,8 @@ namespace DalroVia
                                 // The limit 41.3718 is 6.0 × 6.8953, so this is the English-branch
                                 // limit of 6.0 in metric units. The warning is raised when the
                                 // drop exceeds it or when the returned capacity dblValue[1] is
-                                // below Minpressure.
-                                if (Pd > 41.3718 || dblValue[1] < Minpressure)
+                                // below dblFlowScfm.
+                                if (Pd > 41.3718 || dblValue[1] < dblFlowScfm)
                                 {
                                     // OK reruns blGetSizingCondition. Cancel leaves the selection
                                     // and the shown drop as they are.
@@ -140,7 +140,7 @@ namespace DalroVia
                             {
                                 double Pd = dblValue[0] * 6.8953;
                                 txtPressureDrop.Text = Convert.ToString(System.Math.Round(Pd, 1));
-                                if (Pd > 41.3718 || dblValue[1] < Minpressure)
+                                if (Pd > 41.3718 || dblValue[1] < dblFlowScfm)
                                 {
                                     if (MessageBox.Show("Warning:  Selected Capacity is less than Required Capacity", "MELRONIXPro 3.1", MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
                                         blGetSizingCondition();
@@ -153,7 +153,7 @@ namespace DalroVia
 
                                 // Group 7 judges capacity by dblValue[2] alone. The pressure drop
                                 // is shown but not limited.
-                                if (dblValue[2] < Minpressure)
+                                if (dblValue[2] < dblFlowScfm)
                                 {
                                     if (MessageBox.Show("Warning:  Selected Capacity is less than Required Capacity", "MELRONIXPro 3.1", MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
                                         blGetSizingCondition();
@@ -164,7 +164,7 @@ namespace DalroVia
                                 double Pd = dblValue[0] * 6.8953;
                                 txtPressureDrop.Text = Convert.ToString(System.Math.Round(Pd, 1));
 
-                                if (dblValue[1] < Minpressure)
+                                if (dblValue[1] < dblFlowScfm)
                                 {
                                     if (MessageBox.Show("Warning:  Selected Capacity is less than Required Capacity", "MELRONIXPro 3.1", MessageBoxButton.OKCancel, MessageBoxImage.Warning) == MessageBoxResult.OK)
                                         blGetSizingCondition();
@@ -182,7 +182,7 @@ namespace DalroVia
                                 if (txtPurgeRate != null)
                                     txtPurgeRate.Text = Convert.ToString(System.Math.Round(dblPurge, 1));
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(System.Math.Round(MinFlow - dblPurge, 1));
+                                    txtOutletflow.Text = Convert.ToString(System.Math.Round(dblMetricFlow - dblPurge, 1));
                                 // The repressurization and moisture-load hints appear only when
                                 // both blGetDewpointVal() and blMostPressCheck are true. The
                                 // capacity check below runs either way.
@@ -223,7 +223,7 @@ namespace DalroVia
                                 if (txtPurgeRate != null)
                                     txtPurgeRate.Text = Convert.ToString(System.Math.Round(dblPurge, 1));
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(System.Math.Round(MinFlow - dblPurge, 1));
+                                    txtOutletflow.Text = Convert.ToString(System.Math.Round(dblMetricFlow - dblPurge, 1));
                                 if (blMostPressCheck == true)
                                 {
                                     if (dblValue[3] <= 0.85)
@@ -243,7 +243,7 @@ namespace DalroVia
                                 // Group 13 shows no purge, so the outlet flow equals the entered
                                 // flow.
                                 if (txtOutletflow != null)
-                                    txtOutletflow.Text = Convert.ToString(Math.Round(MinFlow, 1));
+                                    txtOutletflow.Text = Convert.ToString(Math.Round(dblMetricFlow, 1));
 
                                 if (blMostPressCheck == true)
                                 {

@@ -41,21 +41,21 @@ namespace DalroVia
         /// </summary>
         private void blTextboxValue()
         {
-            TextBox txt = new TextBox();
-            TextBox txt1 = new TextBox();
-            TextBox txt2 = new TextBox();
-            TextBox txt3 = new TextBox();
-            txt = GetTextboxSizingCond("txtFlow", grdSizingCondition);
-            txt1 = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
-            txt2 = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
-            txt3 = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
+            TextBox txtFlow = new TextBox();
+            TextBox txtInletTemp = new TextBox();
+            TextBox txtInletPressure = new TextBox();
+            TextBox txtAmbientTemp = new TextBox();
+            txtFlow = GetTextboxSizingCond("txtFlow", grdSizingCondition);
+            txtInletTemp = GetTextboxSizingCond("txtInletTemp", grdSizingCondition);
+            txtInletPressure = GetTextboxSizingCond("txtInletPressure", grdSizingCondition);
+            txtAmbientTemp = GetTextboxSizingCond("txtAmbientTemp", grdSizingCondition);
                         
-            if (txt != null) txt.Text = "10";
-            if (txt1 != null) txt1.Text = "100";
-            if (txt2 != null) txt2.Text = "100";
-            if (txt3 != null)
+            if (txtFlow != null) txtFlow.Text = "10";
+            if (txtInletTemp != null) txtInletTemp.Text = "100";
+            if (txtInletPressure != null) txtInletPressure.Text = "100";
+            if (txtAmbientTemp != null)
             {
-                txt3.Text = "100";
+                txtAmbientTemp.Text = "100";
             }
         }
 
@@ -235,11 +235,11 @@ namespace DalroVia
             GroupBox grp = new GroupBox();
             string strTypeDesc;
 
-            int positionceller = 0;
-            int positionTopcellser = 0;
-            int positiongridcol = 0;
-            int positiongridrow = 0;
-            int intHeader = 0;
+            int intLeft = 0;
+            int intTop = 0;
+            int intRight = 0;
+            int intBottom = 0;
+            int intGroupBoxCounter = 0;
             int intTypeId = 0;
             string strName = string.Empty;
             string strGroup = string.Empty;
@@ -336,14 +336,14 @@ namespace DalroVia
                                 // Each list column is 250 wide with a 3 gap after it, so the
                                 // columns start at 0, 253, 506 and so on. Dew point creates no
                                 // column and does not move the position.
-                                lst = CreateOptionalEquipment(strTypeDesc, 250, positionceller, positionTopcellser, positiongridcol, positiongridrow, intHeader, intTypeId);
+                                lst = CreateOptionalEquipment(strTypeDesc, 250, intLeft, intTop, intRight, intBottom, intGroupBoxCounter, intTypeId);
 
                                 if (lst != null)
                                 {
-                                    positionceller = positionceller + 250 + 3;
+                                    intLeft = intLeft + 250 + 3;
                                     FillOptionalEquipDetails(lst, ModId, intTypeId, String.Empty);
 
-                                    intHeader = intHeader + 1;
+                                    intGroupBoxCounter = intGroupBoxCounter + 1;
                                     foreach (DataRow drOptEquip in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptEquipId, strOptEquipTypeId)))
                                     {
                                         dr = drOptEquip;
@@ -445,12 +445,12 @@ namespace DalroVia
                             // other than Replacement Element & Dew Point
                             else if (strTypeDesc.ToUpper() != "DEW POINT")
                             {
-                                lst = CreateOptionalEquipment(strTypeDesc, 250, positionceller, positionTopcellser, positiongridcol, positiongridrow, intHeader, intTypeId);
+                                lst = CreateOptionalEquipment(strTypeDesc, 250, intLeft, intTop, intRight, intBottom, intGroupBoxCounter, intTypeId);
                                 if (lst != null)
                                 {
-                                    positionceller = positionceller + 250 + 3;
+                                    intLeft = intLeft + 250 + 3;
                                     FillOptionalEquipDetails(lst, ModId, intTypeId, String.Empty);
-                                    intHeader = intHeader + 1;
+                                    intGroupBoxCounter = intGroupBoxCounter + 1;
 
                                     foreach (DataRow drOptEquip in dtOptEquip.Select(string.Format("OptionalEquipment_Id='{0}' And EquipType ='{1}'", strOptEquipId, strOptEquipTypeId)))
                                     {

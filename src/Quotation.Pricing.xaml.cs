@@ -155,12 +155,12 @@ namespace DalroVia
                 ListBox lstOptionAndEncExl;
                 string strOEType;
                 var iniOEID = 0;
-                var iniDisplayTreeNo = 0;
+                var iniPartnerOEID = 0;
                 string OEType;
                 var objListModelSelected = lstModels.SelectedItem;
                 var iniSelectedModelId = 0;
                 string strCtrlName = string.Empty;
-                string strFacilityName = string.Empty;
+                string strIncExlFlag = string.Empty;
 
                 if (objListModelSelected != null)
                     iniSelectedModelId = (int)objListModelSelected.GetType().GetProperty("ModelId").GetValue(objListModelSelected, null);
@@ -252,7 +252,7 @@ namespace DalroVia
 
                                     foreach (var drow in foundRows)
                                     {
-                                        strFacilityName = dtrow[ini]["Flag"].ToString();
+                                        strIncExlFlag = dtrow[ini]["Flag"].ToString();
                                         strOEType = dtrow[ini]["OptionalEquipmentType"].ToString();
                                         OEType = drow["OptionalEquipmentType"].ToString();
                                         // A partner of the same type lives in the list that raised
@@ -266,18 +266,18 @@ namespace DalroVia
                                         {
                                             // An OEId that does not parse becomes 0 and is looked
                                             // up as "0".
-                                            if (!int.TryParse(drow["OEId"].ToString(), out iniDisplayTreeNo))
-                                                iniDisplayTreeNo = 0;
-                                            oOptEqu = CheckItemInListBox(lstOptionAndEncExl, iniDisplayTreeNo.ToString(), "OEId");
+                                            if (!int.TryParse(drow["OEId"].ToString(), out iniPartnerOEID))
+                                                iniPartnerOEID = 0;
+                                            oOptEqu = CheckItemInListBox(lstOptionAndEncExl, iniPartnerOEID.ToString(), "OEId");
                                             if (oOptEqu != null)
                                             {
-                                                if (strFacilityName == "Yes" && iniDisplayTreeNo != iniOEID)
+                                                if (strIncExlFlag == "Yes" && iniPartnerOEID != iniOEID)
                                                 {
 
                                                     lstOptionAndEncExl.SelectedItems.Add(oOptEqu);
                                                 }
 
-                                                else if (strFacilityName == "No" && iniOEID != iniDisplayTreeNo)
+                                                else if (strIncExlFlag == "No" && iniOEID != iniPartnerOEID)
                                                 {
 
                                                     lstOptionAndEncExl.SelectedItems.Remove(oOptEqu);

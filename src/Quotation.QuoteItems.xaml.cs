@@ -43,7 +43,7 @@ namespace DalroVia
             double dblOptionalPrice = 0;
             string strTmpOptionalPrice = string.Empty;
             string strAirCoolingType = string.Empty;
-            string strOptionalPriceGBP = string.Empty;
+            string strOptionalPriceDisplay = string.Empty;
             string strOptionalEquipmentName, strIsStandard;
             strOptionalEquipmentName = strIsStandard = string.Empty;
             try
@@ -132,31 +132,31 @@ namespace DalroVia
                             if (rbAGroup.IsChecked.GetValueOrDefault() && rbAGroup.IsChecked != null)
                                 strAirCoolingType = "A";
 
-                            strOptionalPriceGBP = string.Empty;
+                            strOptionalPriceDisplay = string.Empty;
                             // Zero is written out directly. Otherwise 1234.5 becomes "$ 1,234.50"
                             // and 5.5 "$ 5.50". Invariant culture keeps comma grouping and a dot
                             // decimal whatever the user's locale.
                             if (dblOptionalPrice == 0)
                             {
-                                strOptionalPriceGBP = "$ 0.00";
+                                strOptionalPriceDisplay = "$ 0.00";
                             }
                             else
                             {
-                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
+                                strOptionalPriceDisplay = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
 
-                            alOptEquipment.Add(new cOptEquipment(Convert.ToInt32(drow["OEID"]), strOptionalEquipmentName + " " + strAirCoolingType, strTmpOptionalPrice, intOptEquipType.ToString(), strOptionalPriceGBP, strIsStandard));
+                            alOptEquipment.Add(new cOptEquipment(Convert.ToInt32(drow["OEID"]), strOptionalEquipmentName + " " + strAirCoolingType, strTmpOptionalPrice, intOptEquipType.ToString(), strOptionalPriceDisplay, strIsStandard));
                         }
                         else
                         {
-                            strOptionalPriceGBP = string.Empty;
+                            strOptionalPriceDisplay = string.Empty;
                             if (dblOptionalPrice == 0)
                             {
-                                strOptionalPriceGBP = "$ 0.00";
+                                strOptionalPriceDisplay = "$ 0.00";
                             }
                             else
                             {
-                                strOptionalPriceGBP = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
+                                strOptionalPriceDisplay = "$ " + dblOptionalPrice.ToString("#,0.00", CultureInfo.InvariantCulture);
                             }
 
                             #region Standard option without price text
@@ -168,7 +168,7 @@ namespace DalroVia
                             }
                             else
                             {
-                                alOptEquipment.Add(new cOptEquipment(Convert.ToInt32(drow["OEID"]), strOptionalEquipmentName, strTmpOptionalPrice, intOptEquipType.ToString(), strOptionalPriceGBP, strIsStandard));
+                                alOptEquipment.Add(new cOptEquipment(Convert.ToInt32(drow["OEID"]), strOptionalEquipmentName, strTmpOptionalPrice, intOptEquipType.ToString(), strOptionalPriceDisplay, strIsStandard));
                             }
                             #endregion END
                         }
@@ -193,13 +193,13 @@ namespace DalroVia
                     // calls.
                     if (!blOpenFlag && !blItemChanged)
                     {
-                        foreach (cOptEquipment strStandard in lstOptionalEquipment.Items)
+                        foreach (cOptEquipment objStandard in lstOptionalEquipment.Items)
                         {
-                            if (strStandard.IsStandard == "Y")
+                            if (objStandard.IsStandard == "Y")
                             {
-                                lstOptionalEquipment.SelectedItems.Add(strStandard);
+                                lstOptionalEquipment.SelectedItems.Add(objStandard);
 
-                                if (!double.TryParse(strStandard.Price, out dblOptionalPrice))
+                                if (!double.TryParse(objStandard.Price, out dblOptionalPrice))
                                     dblOptionalPrice = 0;
 
                                 dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblOptionalPrice;
@@ -214,16 +214,16 @@ namespace DalroVia
                     // absent, nothing is added.
                     if (((rbAirCooled.IsChecked.GetValueOrDefault() && rbAirCooled.IsChecked != null) || (rbWaterCooled.IsChecked.GetValueOrDefault() && rbWaterCooled.IsChecked != null)) && (lstOptionalEquipment.Name == "lst1"))
                     {
-                        cOptEquipment dtOptEquipmentItem = null;
+                        cOptEquipment objOptEquipmentItem = null;
                         dblOptionalPrice = 0;
 
                         if (rbAirCooled.IsChecked.GetValueOrDefault() && rbAirCooled.IsChecked != null)
                         {
                             CheckAirCooledWaterCooled("Air Cooled", "Water Cooled", lstOptionalEquipment);
-                            dtOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Air Cooled", "OptEqupName");
-                            if (dtOptEquipmentItem != null)
+                            objOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Air Cooled", "OptEqupName");
+                            if (objOptEquipmentItem != null)
                             {
-                                if (!double.TryParse(dtOptEquipmentItem.Price, out dblOptionalPrice))
+                                if (!double.TryParse(objOptEquipmentItem.Price, out dblOptionalPrice))
                                     dblOptionalPrice = 0;
 
                                 dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblOptionalPrice;
@@ -232,10 +232,10 @@ namespace DalroVia
                         else if (rbWaterCooled.IsChecked.GetValueOrDefault() && rbWaterCooled.IsChecked != null)
                         {
                             CheckAirCooledWaterCooled("Water Cooled", "Air Cooled", lstOptionalEquipment);
-                            dtOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Water Cooled", "OptEqupName");
-                            if (dtOptEquipmentItem != null)
+                            objOptEquipmentItem = CheckItemInListBox(lstOptionalEquipment, "Water Cooled", "OptEqupName");
+                            if (objOptEquipmentItem != null)
                             {
-                                if (!double.TryParse(dtOptEquipmentItem.Price, out dblOptionalPrice))
+                                if (!double.TryParse(objOptEquipmentItem.Price, out dblOptionalPrice))
                                     dblOptionalPrice = 0;
 
                                 dblOptionalEquipmentPrice = dblOptionalEquipmentPrice + dblOptionalPrice;
@@ -571,18 +571,18 @@ namespace DalroVia
         {
             string strItemNumber = string.Empty;
             int intItemNumber;
-            DataTable dtStandardOptionalEquivalents = null;
+            DataTable dtAddressBook = null;
             try
             {
                 gcGlobalConfiguration.SendLogs("Start of click of button generate quotation");
                 if (dsAddressBook.Tables.Count > 0)
-                    dtStandardOptionalEquivalents = dsAddressBook.Tables[0];
+                    dtAddressBook = dsAddressBook.Tables[0];
 
                 Mouse.OverrideCursor = Cursors.Wait;
 
                 // A failed validation returns early; the finally block still restores the cursor
                 // and disposes the table.
-                if (!ValidationGenerateQuotation(dtStandardOptionalEquivalents))
+                if (!ValidationGenerateQuotation(dtAddressBook))
                     return;
 
                 gcGlobalConfiguration.SendLogs("Start of Quotation Document generation.");
@@ -647,8 +647,8 @@ namespace DalroVia
                     Mouse.OverrideCursor = null;
                 }
 
-                if (dtStandardOptionalEquivalents != null)
-                    dtStandardOptionalEquivalents.Dispose();
+                if (dtAddressBook != null)
+                    dtAddressBook.Dispose();
             }
         }
         #endregion butGenQuote_Click

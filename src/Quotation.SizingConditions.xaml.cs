@@ -40,12 +40,11 @@ namespace DalroVia
 
             double dblPurge = 0;
 
-            var lstCategory = this.lstCategory;
 
 
             // With no category or subcategory selected, nothing is validated or sized, and the
             // end-of-method log line is skipped.
-            if ((item = (object)lstCategory.SelectedItem) == null)
+            if ((item = lstCategory.SelectedItem) == null)
             {
                 return;
             }
@@ -54,9 +53,8 @@ namespace DalroVia
             // handler's catch logs the error.
             int intCatId = (int)item.GetType().GetProperty("CatId").GetValue(item, null);
 
-            var lstSubCategory = this.lstSubCategory;
 
-            if ((item = (object)lstSubCategory.SelectedItem) == null)
+            if ((item = lstSubCategory.SelectedItem) == null)
             {
                 return;
             }
@@ -550,17 +548,16 @@ namespace DalroVia
                 object item;
                 int intModeId;
 
-                var lstModels = this.lstModels;
 
-                if ((item = (object)lstModels.SelectedItem) != null)
+                if ((item = lstModels.SelectedItem) != null)
                 {
                     intModeId = (int)item.GetType().GetProperty("ModelId").GetValue(item, null);
 
                     // The last argument selects the detail set: 1 in this air-cooled handler and 2
                     // in the water-cooled one.
-                    DataTable dsSpec = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModeId, 1);
+                    DataTable dtSpec = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModeId, 1);
 
-                    tbSpecification.Text = SpecificationDtls(dsSpec);
+                    tbSpecification.Text = SpecificationDtls(dtSpec);
                 }
                 ListBox lstCondenser = GetListBox("Condenser");
                 CheckAirCooledWaterCooled("Air Cooled", "Water Cooled", lstCondenser);
@@ -630,16 +627,15 @@ namespace DalroVia
                 int intModeId;
                 string strSpecification = "";
 
-                var lstModels = this.lstModels;
 
-                if ((item = (object)lstModels.SelectedItem) != null)
+                if ((item = lstModels.SelectedItem) != null)
                 {
                     intModeId = (int)item.GetType().GetProperty("ModelId").GetValue(item, null);
 
-                    DataTable dsSpec = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModeId, 2);
+                    DataTable dtSpec = BLL_MELRONIX.ModelDetails(gcGlobalConfiguration.strConnectionString, intModeId, 2);
 
                     // tbSpecification was just cleared, so this holds only the new specification.
-                    strSpecification = tbSpecification.Text + SpecificationDtls(dsSpec);
+                    strSpecification = tbSpecification.Text + SpecificationDtls(dtSpec);
 
                     tbSpecification.Text = strSpecification;
                 }

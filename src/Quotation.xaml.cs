@@ -61,9 +61,9 @@ namespace DalroVia
         string strtxtszflow50 = "";
         string strtxtszflow38 = "";
 
-        bool strFlagszflow50 = false;
-        bool strFlagszflow30 = false;
-        bool strEnglishChecked = false;
+        bool blFlagszflow50 = false;
+        bool blFlagszflow38 = false;
+        bool blMetricChecked = false;
         bool blMostPressCheck = false;
         bool blKeyPressed = false;
         /// <summary>
@@ -312,22 +312,22 @@ namespace DalroVia
         /// </summary>
         private int blGetDewpoint()
         {
-            int blDewPoint = 0;
+            int intDewPoint = 0;
 
             if (rb40.IsChecked == true)
             {
-                blDewPoint = 1;
+                intDewPoint = 1;
             }
             else if (rb80.IsChecked == true)
             {
-                blDewPoint = 2;
+                intDewPoint = 2;
             }
             else if (rb100.IsChecked == true)
             {
-                blDewPoint = 3;
+                intDewPoint = 3;
             }
 
-            return blDewPoint;
+            return intDewPoint;
         }
 
         private void rb40_Checked(object sender, RoutedEventArgs e)

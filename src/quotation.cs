@@ -48,7 +48,7 @@ namespace DalroVia
             Label lblTmpUnitAmbTemp = new Label();
             lblTmpUnitAmbTemp = GetLabelSZ("lblUnitAmbientTemp", grdSizingCondition);
 
-            if (strEnglishChecked == true)
+            if (blMetricChecked == true)
             {
                 if (lblTmpUnitFlow != null) lblTmpUnitFlow.Content = "SCFM";
                 if (lblTmpUnitInletPressure != null) lblTmpUnitInletPressure.Content = "psig";
@@ -384,7 +384,7 @@ namespace DalroVia
                 // Both arrays are sized from the counts before the loops fill them. The items must
                 // all be cOptEquipment or the cast in the loop throws.
                 cOptEquipment[] OptEquipArr = new cOptEquipment[lstBoxEquiType.Items.Count];
-                int[] strSelectedItemsId = new int[lstBoxEquiType.SelectedItems.Count];
+                int[] intSelectedItemsId = new int[lstBoxEquiType.SelectedItems.Count];
                 int intCount = 0;
 
                 List<cOptEquipment> lstSource = new List<cOptEquipment>();
@@ -398,7 +398,7 @@ namespace DalroVia
                 intCount = 0;
                 foreach (cOptEquipment item in lstBoxEquiType.SelectedItems)
                 {
-                    strSelectedItemsId[intCount] = item.OEId;
+                    intSelectedItemsId[intCount] = item.OEId;
                     intCount++;
                 }
 
@@ -429,9 +429,9 @@ namespace DalroVia
                     lstBoxEquiType.ItemsSource = lstSource;
                 // Selection is restored by OEId, since the rebuilt list holds new cOptEquipment
                 // instances with changed names.
-                for (int i = 0; i < strSelectedItemsId.Count(); i++)
+                for (int i = 0; i < intSelectedItemsId.Count(); i++)
                 {
-                    SelectOptionalEquipmentItem(strSelectedItemsId[i].ToString(), "12", lstBoxEquiType);
+                    SelectOptionalEquipmentItem(intSelectedItemsId[i].ToString(), "12", lstBoxEquiType);
                 }
 
             }
