@@ -210,8 +210,8 @@ namespace DalroVia
             {
                 if (document != null)
                 {
-                    object doNotSaveChanges = System.Reflection.Missing.Value;
-                    (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
+                    object missing = System.Reflection.Missing.Value;
+                    (document as Microsoft.Office.Interop.Word._Document).Close(ref missing, ref missing, ref missing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
@@ -263,8 +263,7 @@ namespace DalroVia
                     else
                     {
                         xeleCoverPage = new XElement("CoverPage");
-                        XCData xmldataNodeCategory = new XCData(strRtf);
-                        xeleCoverPage.Add(xmldataNodeCategory);
+                        xeleCoverPage.Add(new XCData(strRtf));
 
                         xdocQuotation.Element("Quotation").Add(xeleCoverPage);
                     }
@@ -336,8 +335,8 @@ namespace DalroVia
                     // Marking the document as saved keeps Close from asking about the changes made
                     // by SaveAs.
                     document.Saved = true;
-                    object doNotSaveChanges = System.Reflection.Missing.Value;
-                    (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
+                    object missing = System.Reflection.Missing.Value;
+                    (document as Microsoft.Office.Interop.Word._Document).Close(ref missing, ref missing, ref missing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
@@ -410,8 +409,7 @@ namespace DalroVia
                         else
                         {
                             xeleCoverPage = new XElement("CoverPage");
-                            XCData xmldataNodeCategory = new XCData(strRtf);
-                            xeleCoverPage.Add(xmldataNodeCategory);
+                            xeleCoverPage.Add(new XCData(strRtf));
 
                             xdocQuotation.Element("Quotation").Add(xeleCoverPage);
                         }
@@ -485,11 +483,11 @@ namespace DalroVia
             // Every Word call in this window starts its own instance, and finally quits and
             // releases it. A method that returns early without finally would leave a Word process
             // running.
-            Microsoft.Office.Interop.Word.Application ppPowerpointApplication = new Microsoft.Office.Interop.Word.Application();
-            ppPowerpointApplication.Application.Visible = false;
+            Microsoft.Office.Interop.Word.Application applicationclass = new Microsoft.Office.Interop.Word.Application();
+            applicationclass.Application.Visible = false;
             gcGlobalConfiguration.SendLogs("Open ExportToXPSOrRTF");
 
-            ppPowerpointApplication.WindowState = WdWindowState.wdWindowStateMinimize;
+            applicationclass.WindowState = WdWindowState.wdWindowStateMinimize;
 
             Document document = null;
 
@@ -498,7 +496,7 @@ namespace DalroVia
             {
                 strExportedFilename = strExportedFilename + ".xps";
 
-                document = ppPowerpointApplication.Documents.Open(strFullQuotationFilename);
+                document = applicationclass.Documents.Open(strFullQuotationFilename);
 
                 if (document != null)
                 {
@@ -557,21 +555,21 @@ namespace DalroVia
             {
                 if (document != null)
                 {
-                    object doNotSaveChanges = System.Reflection.Missing.Value;
-                    (document as Microsoft.Office.Interop.Word._Document).Close(ref doNotSaveChanges, ref doNotSaveChanges, ref doNotSaveChanges);
+                    object missing = System.Reflection.Missing.Value;
+                    (document as Microsoft.Office.Interop.Word._Document).Close(ref missing, ref missing, ref missing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                     document = null;
                 }
 
-                if (ppPowerpointApplication != null)
+                if (applicationclass != null)
                 {
                     gcGlobalConfiguration.SendLogs("Close ExportToXPSOrRTF");
                     // Quit is passed wdDoNotSaveChanges so leftover documents do not raise a save
                     // prompt in the hidden instance.
                     object doNotSaveChanges = WdSaveOptions.wdDoNotSaveChanges;
-                    (ppPowerpointApplication as _Application).Quit(ref doNotSaveChanges);
-                    if (System.Runtime.InteropServices.Marshal.IsComObject(ppPowerpointApplication)) System.Runtime.InteropServices.Marshal.ReleaseComObject(ppPowerpointApplication);
-                    ppPowerpointApplication = null;
+                    (applicationclass as _Application).Quit(ref doNotSaveChanges);
+                    if (System.Runtime.InteropServices.Marshal.IsComObject(applicationclass)) System.Runtime.InteropServices.Marshal.ReleaseComObject(applicationclass);
+                    applicationclass = null;
                 }
             }
         }
@@ -726,7 +724,7 @@ namespace DalroVia
 
                 using (StreamWriter swRtf = new StreamWriter(fsRtf))
                 {
-                    swRtf.WriteLine(Convert.ToString(strRtf));
+                    swRtf.WriteLine(strRtf);
                     swRtf.Close();
                 }
 

@@ -101,10 +101,7 @@ namespace DalroVia
             {
                 if (document != null)
                 {
-                    object value1 = System.Reflection.Missing.Value;
-                    object value2 = System.Reflection.Missing.Value;
-                    object value3 = System.Reflection.Missing.Value;
-                    document.Close(ref value1, ref value2, ref value3);
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 if (dtModelInfo != null) dtModelInfo.Dispose();

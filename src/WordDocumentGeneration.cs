@@ -68,10 +68,7 @@ namespace  DalroVia
                 // Close : so we can open it again and start the working on it..
                 if (document != null)
                 {
-                    object value1 = System.Reflection.Missing.Value;
-                    object value2 = System.Reflection.Missing.Value;
-                    object value3 = System.Reflection.Missing.Value;
-                    document.Close(ref value1, ref value2, ref value3);
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 #endregion
@@ -166,10 +163,7 @@ namespace  DalroVia
             {
                 if (document != null)
                 {
-                    object value1 = System.Reflection.Missing.Value;
-                    object value2 = System.Reflection.Missing.Value;
-                    object value3 = System.Reflection.Missing.Value;
-                    document.Close(ref value1, ref value2, ref value3);
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
             }
@@ -190,14 +184,14 @@ namespace  DalroVia
             #region "Temporary"
             string strItemId, strOptId;
             System.Data.DataRow[] drOptEquipMap;
-            string strProdId, strSubCategory;
+            string strProdName, strSubCategory;
 
             System.Text.StringBuilder strOptEquipSpec = new System.Text.StringBuilder();
 
             double dblQuoteAmount = 0;
             double dblSubTotal = 0;
             double dblFinalTotal = 0;
-            double dblMarkup = 0;
+            double dblMultiplier = 0;
             int intQty = 0;
             string strSignature = string.Empty;
             string strCompanyName = string.Empty;
@@ -214,7 +208,7 @@ namespace  DalroVia
             string strBasePrice = string.Empty;
 
             System.Data.DataTable dtModelInfo = null;
-            double dblMarkups = 0;
+            double dblMarkup = 0;
             double dblDiscount = 0;
             string strFilterGrade = string.Empty;
 
@@ -248,10 +242,7 @@ namespace  DalroVia
                 //Closing document for locking
                 if (docQuotation != null)
                 {
-                    object value1 = System.Reflection.Missing.Value;
-                    object value2 = System.Reflection.Missing.Value;
-                    object value3 = System.Reflection.Missing.Value;
-                    docQuotation.Close(ref value1, ref value2, ref value3);
+                    docQuotation.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(docQuotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
                     docQuotation = null;    // closed : the finally closes it only when saving it failed
                 }
@@ -305,18 +296,18 @@ namespace  DalroVia
                     // A ModelID that does not parse falls back to 0 before the model lookup.
                     if (!int.TryParse(drRow["ModelID"].ToString(), out intProdId)) intProdId = 0;
                     dtModelInfo = BLL_MELRONIX.GetModelInfo(gcGlobalConfiguration.strConnectionString, intProdId);
-                    strProdId = dtModelInfo.Rows[0]["ProductName"].ToString();
+                    strProdName = dtModelInfo.Rows[0]["ProductName"].ToString();
                     strBasePrice = dtModelInfo.Rows[0]["BasePrice"].ToString();       //  if it contains con fac - need to make flag true
 
                     // put the Sub cat name...
                     strSubCategory = BLL_MELRONIX.GetSubCategory(gcGlobalConfiguration.strConnectionString, int.Parse(drRow["SubCatId"].ToString()));
 
                     intItemCounter += 1;
-                    // The "Discount" column goes into dblMarkup, which GetDiscount uses as the
-                    // price multiplier. The "Markup" column goes into dblMarkups, which is the
+                    // The "Discount" column goes into dblMultiplier, which GetDiscount uses as the
+                    // price multiplier. The "Markup" column goes into dblMarkup, which is the
                     // percentage. Keep this pairing when changing either call.
-                    if (!double.TryParse(drRow["Discount"].ToString(), out dblMarkup)) dblMarkup = 0;
-                    if (!double.TryParse(drRow["Markup"].ToString(), out dblMarkups)) dblMarkups = 0;
+                    if (!double.TryParse(drRow["Discount"].ToString(), out dblMultiplier)) dblMultiplier = 0;
+                    if (!double.TryParse(drRow["Markup"].ToString(), out dblMarkup)) dblMarkup = 0;
                     strFilterGrade = drRow["FilterGrade"].ToString();
 
                     // Set after the first item, so the label is not recomputed for later items.
@@ -326,7 +317,7 @@ namespace  DalroVia
                         // Price" label appears exactly when a multiplier is actually applied.
                         // Because of the flag, only the first item row decides the label for the
                         // whole table.
-                        if (dblMarkup > 0.00 && dblMarkup < 1.00)
+                        if (dblMultiplier > 0.00 && dblMultiplier < 1.00)
                             strNetok = "NET Price";
                         else
                             strNetok = "LIST Price";
@@ -339,13 +330,13 @@ namespace  DalroVia
 
                     // From here on, dblDiscount is the model's selling price after the multiplier
                     // and the markup.
-                    dblDiscount = GetDiscount(dblMarkup, dblQuoteAmount, dblMarkups);
+                    dblDiscount = GetDiscount(dblMultiplier, dblQuoteAmount, dblMarkup);
 
 
                     // check for con & fac : start 
                     if (strBasePrice.ToUpper().Contains("CON") && strBasePrice.ToUpper().Contains("FAC"))
                     {
-                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdId + strFilterGrade + "  " + strSubCategory, (strBasePrice));
+                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdName + strFilterGrade + "  " + strSubCategory, (strBasePrice));
                         // Nothing resets this flag inside the loop. Once one model or option is
                         // "Con. Fac.", every later subtotal and the final total show "Con. Fac."
                         // instead of an amount.
@@ -354,7 +345,7 @@ namespace  DalroVia
                     else
                     {
                         //Adding row to word table.
-                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdId + strFilterGrade + "  " + strSubCategory, "$ " + dblDiscount.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
+                        wrdTableRow(tblWordTable, 1, intItemCounter.ToString(), intQty.ToString(), "MELRONIX Model " + strProdName + strFilterGrade + "  " + strSubCategory, "$ " + dblDiscount.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                     }
 
                     // This amount comes from the item row's BasePrice. It is added even when the
@@ -389,16 +380,16 @@ namespace  DalroVia
                         System.Data.DataTable dtOptEquipId = BLL_MELRONIX.DistinctOEID(gcGlobalConfiguration.strConnectionString, intProdId);
                         if (dtOptEquipId.Rows.Count > 0 && strOptId != string.Empty)
                         {
-                            foreach (System.Data.DataRow dtRow in dtOptEquipId.Rows)
+                            foreach (System.Data.DataRow drOptEquipType in dtOptEquipId.Rows)
                             {
-                                strOptTitleHeader = dtRow["OptionalEquipmentType"].ToString();
-                                strOptEquipType = dtRow["Type"].ToString();
+                                strOptTitleHeader = drOptEquipType["OptionalEquipmentType"].ToString();
+                                strOptEquipType = drOptEquipType["Type"].ToString();
 
                                 // Only options that match both this item's option id and the
                                 // current equipment type are listed. The type header is written
                                 // once, before the first match, so a type with no matches leaves
                                 // no header at all.
-                                foreach (System.Data.DataRow dtMaster in dtOptEquip.Select("OptionalEquipment_Id='" + strOptId + "'" + " And EquipType ='" + strOptEquipType + "'"))
+                                foreach (System.Data.DataRow drOptEquip in dtOptEquip.Select("OptionalEquipment_Id='" + strOptId + "'" + " And EquipType ='" + strOptEquipType + "'"))
                                 {
                                     //Start : need to show the header...where there is no values..
                                     if (!blnOptFont)
@@ -413,18 +404,18 @@ namespace  DalroVia
                                     // A "Con. Fac." price text does not parse, so it counts as 0
                                     // here. The subtotal therefore gets nothing added for it,
                                     // while the text is still shown.
-                                    if (!double.TryParse(dtMaster["Price"].ToString(), out dblQuoteAmount)) dblQuoteAmount = 0;
+                                    if (!double.TryParse(drOptEquip["Price"].ToString(), out dblQuoteAmount)) dblQuoteAmount = 0;
 
-                                    dblDiscount = GetDiscount(dblMarkup, dblQuoteAmount, dblMarkups);
+                                    dblDiscount = GetDiscount(dblMultiplier, dblQuoteAmount, dblMarkup);
 
                                     // This is added before the display branches below. An option
                                     // named "Standard" still adds its price to the subtotal, even
                                     // though no amount is printed for it.
                                     dblSubTotal += dblDiscount;
 
-                                    if (dtMaster["Price"].ToString().ToUpper().Contains("CON") && dtMaster["Price"].ToString().ToUpper().Contains("FAC"))      // making price as con fac
+                                    if (drOptEquip["Price"].ToString().ToUpper().Contains("CON") && drOptEquip["Price"].ToString().ToUpper().Contains("FAC"))      // making price as con fac
                                     {
-                                        strTotalAmount = dtMaster["Price"].ToString();
+                                        strTotalAmount = drOptEquip["Price"].ToString();
                                         blnConFac = true;
                                     }
                                     else if (dblQuoteAmount == 0)   // empty ones will contain 0.00 price..
@@ -435,13 +426,13 @@ namespace  DalroVia
                                     {
                                         strTotalAmount = "$ " + dblDiscount.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture);
                                     }
-                                    if (dtMaster["OptEquipName"].ToString().ToUpper() == "STANDARD")
+                                    if (drOptEquip["OptEquipName"].ToString().ToUpper() == "STANDARD")
                                     {
-                                        wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, "•          " + dtMaster["OptEquipName"].ToString(), string.Empty);
+                                        wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, "•          " + drOptEquip["OptEquipName"].ToString(), string.Empty);
                                     }
                                     else
                                     {
-                                        wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, "•          " + dtMaster["OptEquipName"].ToString(), strTotalAmount);
+                                        wrdTableRow(tblWordTable, 0, string.Empty, string.Empty, "•          " + drOptEquip["OptEquipName"].ToString(), strTotalAmount);
                                     }
                                 }
                                 // Reset per equipment type so that the next type prints its own
@@ -504,13 +495,13 @@ namespace  DalroVia
                     if (blnConFac)
                     {
                         // deal with con fac...
-                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strProdId + strFilterGrade + "  " + strSubCategory
+                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strProdName + strFilterGrade + "  " + strSubCategory
                                     + " (quantity of " + intQty + ")", "Con. Fac.");
                     }
                     else
                     {
                         //Adding Subtotal Row to word table.
-                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strProdId + strFilterGrade + "  " + strSubCategory
+                        wrdTableRow(tblWordTable, 1, string.Empty, string.Empty, "Subtotal for " + strProdName + strFilterGrade + "  " + strSubCategory
                             + " (quantity of " + intQty + ")", "$ " + dblSubTotal.ToString("#,0.00", System.Globalization.CultureInfo.InvariantCulture));
                     }
                     //end
@@ -524,7 +515,7 @@ namespace  DalroVia
                     // flag and label stay set.
                     dblSubTotal = 0;
                     intQty = 0;
-                    dblMarkup = 0;
+                    dblMultiplier = 0;
                 }
                 #endregion
 
@@ -556,17 +547,14 @@ namespace  DalroVia
             }
             finally
             {
-                object value1 = System.Reflection.Missing.Value;
-                object value2 = System.Reflection.Missing.Value;
-                object value3 = System.Reflection.Missing.Value;
                 if (docQuotation != null)
                 {
-                    docQuotation.Close(ref value1, ref value2, ref value3);
+                    docQuotation.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(docQuotation)) System.Runtime.InteropServices.Marshal.ReleaseComObject(docQuotation);
                 }
                 if (document != null)
                 {
-                    document.Close(ref value1, ref value2, ref value3);
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                     if (System.Runtime.InteropServices.Marshal.IsComObject(document)) System.Runtime.InteropServices.Marshal.ReleaseComObject(document);
                 }
                 // Resetting here as well leaves the counter at 1 even after a failure partway
@@ -749,16 +737,12 @@ namespace  DalroVia
                     ref objMissing, ref objMissing, ref objMissing, ref objMissing, ref objMissing, ref objMissing, ref objMissing, ref objMissing, ref objMissing);
 
                 // closing the document to load path object into the document.
-                object value1, value2, value3;
                 // The document must be closed before SearchAndReplace, because that method
                 // rewrites the same file through a FileStream while Word would otherwise still
                 // hold it open.
                 if (document != null)
                 {
-                    value1 = System.Reflection.Missing.Value;
-                    value2 = System.Reflection.Missing.Value;
-                    value3 = System.Reflection.Missing.Value;
-                    document.Close(ref value1, ref value2, ref value3);
+                    document.Close(ref objMissing, ref objMissing, ref objMissing);
                 }
 
                 // releasing the document - after closing it..
@@ -980,7 +964,7 @@ namespace  DalroVia
         {
             #region VARIABLE.
 
-            string strProdName = string.Empty;
+            string strSpecName = string.Empty;
             string strSpecVal = string.Empty;
             System.Data.DataTable dtRetriveSpecifications = null;
             string strUnit = string.Empty;
@@ -1002,10 +986,10 @@ namespace  DalroVia
                 foreach (System.Data.DataRow dr in dtRetriveSpecifications.Select(strWherclause))
                 {
                     //Getting specification value and specification unit.
-                    strProdName = dr["SpecificationName"].ToString();
+                    strSpecName = dr["SpecificationName"].ToString();
 
                     //This would be base price or the prodname - base price will be used to find the price - that must be removed..
-                    if (strProdName.ToUpper() == "BASE PRICE")
+                    if (strSpecName.ToUpper() == "BASE PRICE")
                     {
                         continue;
                     }
@@ -1025,11 +1009,11 @@ namespace  DalroVia
                         // clause prints the name alone.
                         if (strWherclause.ToUpper() == "STANDARDFEATUREFLAG<>'Y'")
                         {
-                            wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + strProdName + " : " + strSpecVal + " " + strUnit, string.Empty);
+                            wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + strSpecName + " : " + strSpecVal + " " + strUnit, string.Empty);
                         }
                         else
                         {
-                            wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + strProdName, string.Empty);
+                            wrdTableRow(tblDoc, 0, string.Empty, string.Empty, "•          " + strSpecName, string.Empty);
                         }
                     }
                 }
