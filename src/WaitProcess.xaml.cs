@@ -14,7 +14,7 @@ using System.Windows.Threading;
 namespace DalroVia
 {
     /// <summary>
-    /// Interaction logic for ProgressWindow.xaml
+    /// Interaction logic for WaitProcess.xaml
     /// </summary>
     public partial class WaitProcess : Window
     {
