@@ -213,14 +213,14 @@ namespace DalroVia
             #region variables
 
             string strDBPath = strXMLSettings;
-            string strPickList = string.Empty,strTimeExpense=string.Empty;
-            string strRepair = string.Empty, strFilePaths = string.Empty;
-            string strSPConnect = string.Empty, strSolutionProvenConfigPath = string.Empty;
+            string strSignature = string.Empty,strRetAddLocalAddress=string.Empty;
+            string strRetAddCorporateAddress = string.Empty, strTerms = string.Empty;
+            string strRetAddName = string.Empty, strRetAddTitle = string.Empty;
             #endregion
 
             // Only the logo path and the document path get values here. All other settings are
             // written as empty strings.
-            cSettings objSettings = new cSettings(strLogoPath, strPickList, strSPConnect, strSolutionProvenConfigPath, strRepair, strTimeExpense, strDocPath, strFilePaths);
+            cSettings objSettings = new cSettings(strLogoPath, strSignature, strRetAddName, strRetAddTitle, strRetAddCorporateAddress, strRetAddLocalAddress, strDocPath, strTerms);
 
             BLL_MELRONIX objBLL_MELRONIX = new BLL_MELRONIX(gcGlobalConfiguration.strLoggerPath);
             if (objBLL_MELRONIX.UpdateSettings(strXMLSettings, objSettings))
@@ -283,7 +283,7 @@ namespace DalroVia
         public void RunSynchronizer()
         {
             #region Variables
-            string sender = string.Empty;
+            string strStatus = string.Empty;
             string returnMsg = string.Empty;
             WaitWindow win = new WaitWindow();
             WaitProcess win1 = new WaitProcess();
@@ -316,7 +316,7 @@ namespace DalroVia
                         // host, update date, user, password. A shorter reply throws and is only
                         // logged. The host and credentials stay in fields for later log uploads,
                         // even if the user declines the update.
-                        sender = arrNew[0].ToString();
+                        strStatus = arrNew[0].ToString();
                         strHost = arrNew[1].ToString();
                         strUpdateDateSvcReceived = arrNew[2].ToString();
                         strFtpUser = arrNew[3].ToString();
@@ -327,7 +327,7 @@ namespace DalroVia
 
                         // Only these two exact status strings start an update. Any other status is
                         // reported as up to date.
-                        if (sender == "File Generated" || sender == "Do File Transer")
+                        if (strStatus == "File Generated" || strStatus == "Do File Transer")
                         {
                             MessageBoxResult result =
                                 System.Windows.MessageBox.Show("There are updates for MELRONIXPro. Do you want to install updates at this time?",
@@ -650,8 +650,8 @@ namespace DalroVia
             {
                 if (!CheckWindow("winToolbox"))
                 {
-                    Toolbox winSolutionBox = new Toolbox();
-                    ShowWindow(winSolutionBox);
+                    Toolbox winToolbox = new Toolbox();
+                    ShowWindow(winToolbox);
                 }
             }
             catch (Exception exp)
@@ -770,12 +770,12 @@ namespace DalroVia
                 FTPHelper fH = new FTPHelper();
                 // Only the newest file in the folder, by last write time, is uploaded. An empty
                 // folder makes First throw, and that exception reaches the menu handler's log.
-                FileInfo logDate = diDirectoryInfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First();
+                FileInfo newestLogFile = diDirectoryInfo.GetFiles().OrderByDescending(f => f.LastWriteTime).First();
                 // The remote name is the host combined with the FTP path, then the user name, "_"
                 // and the file name. If the user name cannot be resolved, the name starts with
                 // "_". The host and credentials come only from a successful service call in
                 // RunSynchronizer.
-                fH.SendLogs(logDate.FullName, System.IO.Path.Combine(strHost, gcGlobalConfiguration.strFTPPath) + GetLoggedInUserName() + "_" + logDate.Name, strFtpUser, strFtpPass);
+                fH.SendLogs(newestLogFile.FullName, System.IO.Path.Combine(strHost, gcGlobalConfiguration.strFTPPath) + GetLoggedInUserName() + "_" + newestLogFile.Name, strFtpUser, strFtpPass);
             }
             catch (Exception exp)
             {

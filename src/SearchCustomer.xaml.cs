@@ -260,12 +260,12 @@ namespace DalroVia
                 string strCustNo = string.Empty; ;
                 string strPreFix = string.Empty; ;
                 string strCustName = string.Empty; ;
-                string strCustCompany = string.Empty; ;
-                string strSAdd1 = string.Empty; ;
-                string strSAdd2 = string.Empty; ;
-                string strSAdd3 = string.Empty; ;
-                string strSAdd4 = string.Empty; ;
-                string strSAdd5 = string.Empty; ;
+                string strSalutation = string.Empty; ;
+                string strCompany = string.Empty; ;
+                string strStreetAddress = string.Empty; ;
+                string strCity = string.Empty; ;
+                string strState = string.Empty; ;
+                string strZIP = string.Empty; ;
                 gcGlobalConfiguration.SendLogs("Start of GetGridData function");
                 DataRowView dr = ((DataRowView)dgCustomers.SelectedItem);
                 // Empty cells come back as DBNull, not null, and DBNull.ToString() gives an empty
@@ -277,19 +277,19 @@ namespace DalroVia
                 if (dr[2] != null)
                     strCustName = dr[2].ToString();
                 if (dr[3] != null)
-                    strCustCompany = dr[3].ToString();
+                    strSalutation = dr[3].ToString();
                 if (dr[4] != null)
-                    strSAdd1 = dr[4].ToString();
+                    strCompany = dr[4].ToString();
                 if (dr[5] != null)
-                    strSAdd2 = dr[5].ToString();
+                    strStreetAddress = dr[5].ToString();
                 if (dr[6] != null)
-                    strSAdd3 = dr[6].ToString();
+                    strCity = dr[6].ToString();
                 if (dr[7] != null)
-                    strSAdd4 = dr[7].ToString();
+                    strState = dr[7].ToString();
                 if (dr[8] != null)
-                    strSAdd5 = dr[8].ToString();
+                    strZIP = dr[8].ToString();
 
-                clAddressBook = new cAddressBook(strCustNo, strPreFix, strCustName, strCustCompany, strSAdd1, strSAdd2, strSAdd3, strSAdd4, strSAdd5);
+                clAddressBook = new cAddressBook(strCustNo, strPreFix, strCustName, strSalutation, strCompany, strStreetAddress, strCity, strState, strZIP);
 
                 // Setting DialogResult closes the window. It throws unless the window was opened
                 // with ShowDialog.

@@ -24,7 +24,7 @@ namespace DalroVia
         /// </summary>
         private static Action EmptyDelegate = delegate() { };
         GlobalModule gcGlobalConfiguration;
-        private string _strAppDirectory = string.Empty;
+        private string _strDataDirectory = string.Empty;
         #region Constructors
         public WaitProcess()
         {
@@ -55,7 +55,7 @@ namespace DalroVia
          
          gcGlobalConfiguration  = new GlobalModule();
          gcGlobalConfiguration.SendLogs("/********************Downloading Files Starts***********************/");
-         _strAppDirectory = gcGlobalConfiguration.strXMLDataPath;
+         _strDataDirectory = gcGlobalConfiguration.strXMLDataPath;
          String fileName;
             try
             {       
@@ -87,7 +87,7 @@ namespace DalroVia
                         string localFilePath = CreateDirectory(targetpath) + @"\" + fileName;
                         // The file name itself may hold ".." segments, so the full path is checked
                         // as well as its folder.
-                        if (!IsWithinAppDirectory(localFilePath))
+                        if (!IsWithinDataDirectory(localFilePath))
                         {
                             throw new IOException("The file " + fileWithPath + " lies outside the data folder.");
                         }
@@ -164,10 +164,10 @@ namespace DalroVia
         {
             // Leading slashes are trimmed because Path.Combine would otherwise treat "/data" as
             // rooted and drop the base folder.
-            string path = System.IO.Path.Combine(_strAppDirectory+@"\", DirectoryName.TrimStart('/', '\\'));
+            string path = System.IO.Path.Combine(_strDataDirectory+@"\", DirectoryName.TrimStart('/', '\\'));
             try
             {
-                if (!IsWithinAppDirectory(path))
+                if (!IsWithinDataDirectory(path))
                 {
                     throw new IOException("The folder " + DirectoryName + " lies outside the data folder.");
                 }
@@ -186,12 +186,12 @@ namespace DalroVia
         }
 
         /// <summary>
-        /// Requires _strAppDirectory to be set first. GetFullPath resolves ".." segments. The
+        /// Requires _strDataDirectory to be set first. GetFullPath resolves ".." segments. The
         /// trailing separator on the base keeps a sibling such as "Data2" from matching "Data".
         /// </summary>
-        private bool IsWithinAppDirectory(string path)
+        private bool IsWithinDataDirectory(string path)
         {
-            string basePath = System.IO.Path.GetFullPath(_strAppDirectory + @"\");
+            string basePath = System.IO.Path.GetFullPath(_strDataDirectory + @"\");
             string fullPath = System.IO.Path.GetFullPath(path);
             return fullPath.StartsWith(basePath, StringComparison.OrdinalIgnoreCase);
         }
