@@ -176,7 +176,6 @@ namespace DalroVia
         /// </summary>
         private void SaveSettings()
         {
-            string strXMLSettings1 = strXMLSettings;
             string strFile = txtLogoPath.Text;
             // TextRange.Text gives plain text, so any formatting typed into the box is dropped and
             // paragraphs come back as line breaks. The line break that ends the last paragraph is
@@ -193,7 +192,7 @@ namespace DalroVia
 
             // The confirmation appears only when the update reports true; on false nothing is
             // shown here.
-            if (BLL_MELRONIX.UpdateSettings(strXMLSettings1, objSettings))
+            if (BLL_MELRONIX.UpdateSettings(strXMLSettings, objSettings))
             {
                 string strMsg = "Record Updated Successfully.";
                 MessageBox.Show(strMsg, gcGlobalConfiguration.strProjectName, MessageBoxButton.OK, MessageBoxImage.Asterisk);
