@@ -228,7 +228,7 @@ namespace DalroVia
         {
             try
             {
-                gcGlobalConfiguration.SendLogs(Convert.ToString("Start of Energy Calculation-Button Calculate event"));
+                gcGlobalConfiguration.SendLogs("Start of Energy Calculation-Button Calculate event");
 
                 if (GetblValidation() && GetUsageProfile())
                 {
@@ -335,8 +335,7 @@ namespace DalroVia
                         // one. The visibility loop further down shows column index + 1 for each
                         // selected item. The PDF export drops hidden columns by header, and the
                         // grid takes its headers from these names.
-                        DataColumn column = new DataColumn();
-                        column = new DataColumn("DRYER SELECTION");
+                        DataColumn column = new DataColumn("DRYER SELECTION");
                         table.Columns.Add(column);
                         column = new DataColumn("HeatSink");
                         table.Columns.Add(column);
@@ -363,57 +362,31 @@ namespace DalroVia
                         // all of them.
                         DataRowCollection rows = table.Rows;
                         rows.Add("           Dryer Model:");
-                        rows = table.Rows;
                         rows.Add("           Dryer Flow (SCFM):");
-                        rows = table.Rows;
                         rows.Add("           Nominal Outlet Dew Point (°F):");
-                        rows = table.Rows;
                         rows.Add("FACTORS");
-                        rows = table.Rows;
                         rows.Add("           Compressor Load Factor:");
-                        rows = table.Rows;
                         rows.Add("           Usage Factor:");
-                        rows = table.Rows;
                         rows.Add("           Ambient Factor:");
-                        rows = table.Rows;
                         rows.Add("           Load Factor:");
-                        rows = table.Rows;
                         rows.Add("DRYER DATA");
-                        rows = table.Rows;
                         rows.Add("           Refrigeration (kW):");
-                        rows = table.Rows;
                         rows.Add("           Control Power (kW):");
-                        rows = table.Rows;
                         rows.Add("           Purge Air Flow (SCFM):");
-                        rows = table.Rows;
                         rows.Add("           Heater (kW):");
-                        rows = table.Rows;
                         rows.Add("           Blower (HP):");
-                        rows = table.Rows;
                         rows.Add("           A/C Blower Flow Rate (SCFM):");
-                        rows = table.Rows;
                         rows.Add("CALCULATIONS");
-                        rows = table.Rows;
                         rows.Add("           Average Heater Utilized (kW):");
-                        rows = table.Rows;
                         rows.Add("           Average Blower kW:");
-                        rows = table.Rows;
                         rows.Add("ENERGY COSTS");
-                        rows = table.Rows;
                         rows.Add("           Refrigeration Cost:");
-                        rows = table.Rows;
                         rows.Add("           Dryer Controls:");
-                        rows = table.Rows;
                         rows.Add("           Compressed Air Purge Cost:");
-                        rows = table.Rows;
                         rows.Add("           Heater Electrical Cost:");
-                        rows = table.Rows;
                         rows.Add("           Blower Electric Cost:");
-                        rows = table.Rows;
                         rows.Add("ANNUAL OPERATING COST:");
-                        rows = table.Rows;
                         rows.Add("PURCHASE PRICE:");
-                        rows = table.Rows;
                         // The label carries the lifecycle years exactly as typed, e.g. "COST OF
                         // OWNERSHIP:5 YEARS".
                         rows.Add("COST OF OWNERSHIP:" + txtlifecycleyears.Text + " YEARS");
@@ -429,17 +402,17 @@ namespace DalroVia
                         // offered.
                         foreach (DataRow DataRowDryer in dtApplicationAirflow.Select())
                         {
-                            double dNOMINAL_DEWPOINT;
+                            double dPOWER_FACTOR;
                             double dNOMINAL_DRAW;
-                            double dRATEDdRERFRIGERATIONKW;
-                            double dCALCULATED_REFRIGERATION_KW;
+                            double dRATED_KW;
+                            double dCONTROL_KW;
                             double dREFRIGERATION;
                             double dprevREFRIGERATION;
 
-                            dRATEDdRERFRIGERATIONKW = System.Convert.ToDouble(DataRowDryer[14]);
-                            dCALCULATED_REFRIGERATION_KW = System.Convert.ToDouble(DataRowDryer[13]);
+                            dRATED_KW = System.Convert.ToDouble(DataRowDryer[14]);
+                            dCONTROL_KW = System.Convert.ToDouble(DataRowDryer[13]);
                             dNOMINAL_DRAW = System.Convert.ToDouble(DataRowDryer[3]);
-                            dNOMINAL_DEWPOINT = System.Convert.ToDouble(DataRowDryer[7]);
+                            dPOWER_FACTOR = System.Convert.ToDouble(DataRowDryer[7]);
                             // Column 4 of the row before was written by the previous pass of this
                             // loop. The comparison therefore uses the capacity just worked out for
                             // the preceding model. j counts the rows visited, so Rows[j - 1] is
@@ -453,9 +426,9 @@ namespace DalroVia
 
                             // Column 12 gets column 14 minus column 13. That difference is what
                             // the HeatSink column shows as Refrigeration (kW), and it reaches
-                            // GetRefrigerationcost under the name dCOST_OF_OWNERSHIP. Column 13
+                            // GetRefrigerationcost as dREFRIGERATION_KW. Column 13
                             // itself is shown as Control Power and prices the dryer controls.
-                            DataRowDryer[12] = dRATEDdRERFRIGERATIONKW - dCALCULATED_REFRIGERATION_KW;
+                            DataRowDryer[12] = dRATED_KW - dCONTROL_KW;
                             //FORMULA FOR CALCULATE REFRIGERATION 
                             DataRowDryer[4] = dNOMINAL_DRAW * (-0.0165 * dambienttemp + 2.6535 - 0.003) * (20758 * Math.Pow((diAirtemp), -2.1535)) * (0.00000002 * Math.Pow((dipressuremin), 3) - 0.00002 * dipressuremin * dipressuremin + 0.0065 * dipressuremin + 0.52999); //CALCULATE REFRIGERATION
                             dREFRIGERATION = System.Convert.ToDouble(DataRowDryer[4]);
@@ -466,7 +439,7 @@ namespace DalroVia
                             // flow there scores its own column 7 value. Running 1.2 times column 3
                             // multiplies the result by 1.44. The check below admits the model only
                             // while this stays at 5 or less.
-                            DataRowDryer[8] = Math.Pow(dSCFM / dNOMINAL_DRAW, 2) * dNOMINAL_DEWPOINT * ((diAirtemp + 460) / (dipressuremin + 14.7)) * 0.20482142857142857142857142857143;   //CALCULATE POWER FACTOR
+                            DataRowDryer[8] = Math.Pow(dSCFM / dNOMINAL_DRAW, 2) * dPOWER_FACTOR * ((diAirtemp + 460) / (dipressuremin + 14.7)) * 0.20482142857142857142857142857143;   //CALCULATE POWER FACTOR
                             if (dREFRIGERATION > dSCFM)
                             {
                                 DataRowDryer[5] = 5;    //DRYER FAN CONTROL  
@@ -499,8 +472,8 @@ namespace DalroVia
                             }
 
                             ++j;
-                            double dCOST_OF_OWNERSHIP = Convert.ToDouble(DataRowDryer[12].ToString());
-                            dCOST_OF_OWNERSHIP = Math.Round(dCOST_OF_OWNERSHIP, 2);
+                            double dREFRIGERATION_KW = Convert.ToDouble(DataRowDryer[12].ToString());
+                            dREFRIGERATION_KW = Math.Round(dREFRIGERATION_KW, 2);
                             double dPURCHASEPRICE = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
@@ -545,14 +518,14 @@ namespace DalroVia
                             double E22 = objMELRONIXFormulas.GetC32(E63, E64);
                             E22 = Math.Round(E22, 1, MidpointRounding.AwayFromZero);
                             // Refrigeration cost from the kWh cost, the three rounded factors and
-                            // the kW difference held in dCOST_OF_OWNERSHIP.
-                            double C63 = objMELRONIXFormulas.GetRefrigerationcost(dKWCOST, E22, E24, C23, dCOST_OF_OWNERSHIP);
+                            // the kW difference held in dREFRIGERATION_KW.
+                            double C63 = objMELRONIXFormulas.GetRefrigerationcost(dKWCOST, E22, E24, C23, dREFRIGERATION_KW);
                             C63 = Math.Round(C63, 2);
 
 
                             // The controls cost is priced from column 13, the value shown as
                             // Control Power.
-                            double C62 = objMELRONIXFormulas.GetDryerControls(dKWCOST, dCALCULATED_REFRIGERATION_KW);
+                            double C62 = objMELRONIXFormulas.GetDryerControls(dKWCOST, dCONTROL_KW);
                             C62 = Math.Round(C62, 2);
 
                             double C65 = objMELRONIXFormulas.GetAnnualOperatingCost(C62, C63);
@@ -575,9 +548,9 @@ namespace DalroVia
                                 table.Rows[6][1] = E24;
                                 table.Rows[7][1] = E22;
                                 table.Rows[8][1] = string.Empty;
-                                table.Rows[9][1] = dCOST_OF_OWNERSHIP;
+                                table.Rows[9][1] = dREFRIGERATION_KW;
 
-                                table.Rows[10][1] = dCALCULATED_REFRIGERATION_KW;
+                                table.Rows[10][1] = dCONTROL_KW;
                                 table.Rows[11][1] = string.Empty;
                                 table.Rows[12][1] = string.Empty;
                                 table.Rows[13][1] = string.Empty;
@@ -638,31 +611,31 @@ namespace DalroVia
                         // EnergySavingsNoncyclic.xml, filling the NonCycle column.
                         foreach (DataRow DataRowDryer in dtApplicationAirflowNonCyclic.Select())
                         {
-                            double dNOMINAL_DEWPOINT;
+                            double dPOWER_FACTOR;
                             double dNOMINAL_DRAW;
-                            double dRATEDdRERFRIGERATIONKW;
-                            double dCALCULATED_REFRIGERATION_KW;
+                            double dRATED_KW;
+                            double dCONTROL_KW;
                             double dREFRIGERATION;
                             double dprevREFRIGERATION;
 
-                            dRATEDdRERFRIGERATIONKW = System.Convert.ToDouble(DataRowDryer[14]);
-                            dCALCULATED_REFRIGERATION_KW = System.Convert.ToDouble(DataRowDryer[13]);
+                            dRATED_KW = System.Convert.ToDouble(DataRowDryer[14]);
+                            dCONTROL_KW = System.Convert.ToDouble(DataRowDryer[13]);
                             // Only the NonCycle path rounds column 13 to one decimal, halves away
                             // from zero, before showing and pricing it. 0.25 becomes 0.3 here
                             // where the default rounding would give 0.2.
-                            dCALCULATED_REFRIGERATION_KW = Math.Round(dCALCULATED_REFRIGERATION_KW, 1, MidpointRounding.AwayFromZero);
+                            dCONTROL_KW = Math.Round(dCONTROL_KW, 1, MidpointRounding.AwayFromZero);
                             dNOMINAL_DRAW = System.Convert.ToDouble(DataRowDryer[3]);
-                            dNOMINAL_DEWPOINT = System.Convert.ToDouble(DataRowDryer[7]);
+                            dPOWER_FACTOR = System.Convert.ToDouble(DataRowDryer[7]);
                             if (h > 0)
                                 dprevREFRIGERATION = System.Convert.ToDouble(dtApplicationAirflowNonCyclic.Rows[h - 1][4]);
                             else
                                 dprevREFRIGERATION = 0;
 
-                            DataRowDryer[12] = dRATEDdRERFRIGERATIONKW - dCALCULATED_REFRIGERATION_KW;
+                            DataRowDryer[12] = dRATED_KW - dCONTROL_KW;
                             //FORMULA FOR CALCULATE REFRIGERATION 
                             DataRowDryer[4] = dNOMINAL_DRAW * (-0.0165 * dambienttemp + 2.6535 - 0.003) * (20758 * Math.Pow((diAirtemp), -2.1535)) * (0.00000002 * Math.Pow((dipressuremin), 3) - 0.00002 * dipressuremin * dipressuremin + 0.0065 * dipressuremin + 0.52999); //CALCULATE REFRIGERATION
                             dREFRIGERATION = System.Convert.ToDouble(DataRowDryer[4]);
-                            DataRowDryer[8] = Math.Pow(dSCFM / dNOMINAL_DRAW, 2) * dNOMINAL_DEWPOINT * ((diAirtemp + 460) / (dipressuremin + 14.7)) * 0.20482142857142857142857142857143;   //CALCULATE POWER FACTOR
+                            DataRowDryer[8] = Math.Pow(dSCFM / dNOMINAL_DRAW, 2) * dPOWER_FACTOR * ((diAirtemp + 460) / (dipressuremin + 14.7)) * 0.20482142857142857142857142857143;   //CALCULATE POWER FACTOR
                             if (dREFRIGERATION > dSCFM)
                             {
                                 DataRowDryer[5] = 5;    //DRYER FAN CONTROL  
@@ -687,8 +660,8 @@ namespace DalroVia
                             }
 
                             ++h;
-                            double dCOST_OF_OWNERSHIP = Convert.ToDouble(DataRowDryer[12].ToString());
-                            dCOST_OF_OWNERSHIP = Math.Round(dCOST_OF_OWNERSHIP, 2);
+                            double dREFRIGERATION_KW = Convert.ToDouble(DataRowDryer[12].ToString());
+                            dREFRIGERATION_KW = Math.Round(dREFRIGERATION_KW, 2);
                             double dPURCHASEPRICE = 0.0;
                             string strPURCHASEPRICE = string.Empty;
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
@@ -732,15 +705,15 @@ namespace DalroVia
                             double C34 = objMELRONIXFormulas.GetLoadFactorNonCyclic(E22);
                             C34 = Math.Round(C34, 1, MidpointRounding.AwayFromZero);
 
-                            double C63 = objMELRONIXFormulas.GetRefrigerationcost(dKWCOST, E22, E24, C23, dCOST_OF_OWNERSHIP);
+                            double C63 = objMELRONIXFormulas.GetRefrigerationcost(dKWCOST, E22, E24, C23, dREFRIGERATION_KW);
                             C63 = Math.Round(C63, 2);
 
                             // The non-cyclic refrigeration cost uses C34 and C36 and no usage
                             // factor, which is why Usage Factor reads N/A in this column.
-                            double NCC63 = objMELRONIXFormulas.GetRefrigerationcostNoncyclic(dKWCOST, C34, C36, dCOST_OF_OWNERSHIP);
+                            double NCC63 = objMELRONIXFormulas.GetRefrigerationcostNoncyclic(dKWCOST, C34, C36, dREFRIGERATION_KW);
                             NCC63 = Math.Round(NCC63, 2);
 
-                            double C62 = objMELRONIXFormulas.GetDryerControls(dKWCOST, dCALCULATED_REFRIGERATION_KW);
+                            double C62 = objMELRONIXFormulas.GetDryerControls(dKWCOST, dCONTROL_KW);
                             C62 = Math.Round(C62, 2);
 
                             double C65 = objMELRONIXFormulas.GetAnnualOperatingCost(C62, NCC63);
@@ -766,9 +739,9 @@ namespace DalroVia
                                 table.Rows[6][2] = C36;
                                 table.Rows[7][2] = C34;
                                 table.Rows[8][2] = string.Empty;
-                                table.Rows[9][2] = dCOST_OF_OWNERSHIP;
+                                table.Rows[9][2] = dREFRIGERATION_KW;
 
-                                table.Rows[10][2] = dCALCULATED_REFRIGERATION_KW;
+                                table.Rows[10][2] = dCONTROL_KW;
                                 table.Rows[11][2] = string.Empty;
                                 table.Rows[12][2] = string.Empty;
                                 table.Rows[13][2] = string.Empty;
@@ -868,20 +841,20 @@ namespace DalroVia
                             // that column even though the Heatless column never shows a blower. A
                             // missing column throws and ends the whole calculation.
                             double dBLOWERBLOWERHP = System.Convert.ToDouble(DataRowDryer["BlowerBlowerHP"]);
-                            double dCOST_OF_OWNERSHIPDE = 0.0;
+                            double dPURCHASEPRICEDE = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
                             {
                                 // Purchase price for Heatless, column 3 of the PURCHASE PRICE row,
-                                // read as for HeatSink. It is held in dCOST_OF_OWNERSHIPDE and is
+                                // read as for HeatSink. It is held in dPURCHASEPRICEDE and is
                                 // added once to the lifecycle total.
                                 strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[3].ToString();
                                 if (strPURCHASEPRICE.Contains("$"))
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[3].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[3].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPDE = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEDE = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
 
                             // Moisture chain: each Get call feeds the next, starting from the max
@@ -963,7 +936,7 @@ namespace DalroVia
                             // is the yearly controls and purge cost times the lifecycle years,
                             // plus the purchase price once. Example: 87.60 + 1000.00 a year over 5
                             // years with a 10000 price gives 1087.60 × 5 + 10000 = 15438.
-                            double dANNUALOPERCOST = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH) * dlifecycleyears + dCOST_OF_OWNERSHIPDE;
+                            double dANNUALOPERCOST = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH) * dlifecycleyears + dPURCHASEPRICEDE;
                             dANNUALOPERCOST = Math.Round(dANNUALOPERCOST, 2);
                             double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC) * dlifecycleyears;
                             if (DataRowDryer[0] == "GOOD")
@@ -997,7 +970,7 @@ namespace DalroVia
                                 // Row 24 is the one-year figure, controls plus purge; row 26 is
                                 // the lifecycle total from above.
                                 table.Rows[24][3] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH, 2));
-                                table.Rows[25][3] = string.Format("$ {0}", dCOST_OF_OWNERSHIPDE);
+                                table.Rows[25][3] = string.Format("$ {0}", dPURCHASEPRICEDE);
                                 table.Rows[26][3] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
                             }
@@ -1028,7 +1001,7 @@ namespace DalroVia
                                 table.Rows[22][3] = "N/A";
                                 table.Rows[23][3] = "N/A";
                                 table.Rows[24][3] = "N/A";
-                                table.Rows[25][3] = string.Format("$ {0}", dCOST_OF_OWNERSHIPDE);
+                                table.Rows[25][3] = string.Format("$ {0}", dPURCHASEPRICEDE);
                                 table.Rows[26][3] = "N/A";
                             }
                         }
@@ -1059,19 +1032,19 @@ namespace DalroVia
                             double dBLENDEDPOWERFACTORHO = System.Convert.ToDouble(DataRowDryer[11]);
                             double dTOTHEATUSED = System.Convert.ToDouble(DataRowDryer[12]);
                             double dBLOWERBLOWERHP = System.Convert.ToDouble(DataRowDryer["BlowerBlowerHP"]);
-                            double dCOST_OF_OWNERSHIPHO = 0.0;
+                            double dPURCHASEPRICEHO = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
                             {
                                 // Purchase price for Heatless MLC, column 4 of the PURCHASE PRICE
-                                // row, held in dCOST_OF_OWNERSHIPHO.
+                                // row, held in dPURCHASEPRICEHO.
                                 strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[4].ToString();
                                 if (strPURCHASEPRICE.Contains("$"))
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[4].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[4].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPHO = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEHO = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
                             double C43 = objMELRONIXFormulas.GetI93(diAirtemp);
                             double C39 = objMELRONIXFormulas.GetI94(dipressuremin);
@@ -1144,7 +1117,7 @@ namespace DalroVia
                             // Cost of ownership for Heatless MLC, shown in row 26: yearly controls
                             // and load-controlled purge cost times the lifecycle years, plus the
                             // purchase price once.
-                            double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC) * dlifecycleyears + dCOST_OF_OWNERSHIPHO;
+                            double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC) * dlifecycleyears + dPURCHASEPRICEHO;
                             dANNUALOPERCOSTWMLC = Math.Round(dANNUALOPERCOSTWMLC, 2);
                             if (DataRowDryer[0] == "GOOD")
                             {
@@ -1174,7 +1147,7 @@ namespace DalroVia
                                 table.Rows[22][4] = "N/A";
                                 table.Rows[23][4] = "N/A";
                                 table.Rows[24][4] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC, 2));
-                                table.Rows[25][4] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
+                                table.Rows[25][4] = string.Format("$ {0}", dPURCHASEPRICEHO);
                                 table.Rows[26][4] = string.Format("$ {0}", dANNUALOPERCOSTWMLC);
                                 break;
                             }
@@ -1205,7 +1178,7 @@ namespace DalroVia
                                 table.Rows[22][4] = "N/A";
                                 table.Rows[23][4] = "N/A";
                                 table.Rows[24][4] = "N/A";
-                                table.Rows[25][4] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
+                                table.Rows[25][4] = string.Format("$ {0}", dPURCHASEPRICEHO);
                                 table.Rows[26][4] = "N/A";
                             }
                         }
@@ -1239,19 +1212,19 @@ namespace DalroVia
                             // type.
                             double dHTHEATUSED = System.Convert.ToDouble(DataRowDryer["HeatedHeaterKW"]);
                             double dBLOWERHEATERKW = System.Convert.ToDouble(DataRowDryer["BlowerHeaterKW"]);
-                            double dCOST_OF_OWNERSHIPHP = 0.0;
+                            double dPURCHASEPRICEHP = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
                             {
                                 // Purchase price for Heated Purge, column 5 of the PURCHASE PRICE
-                                // row, held in dCOST_OF_OWNERSHIPHP.
+                                // row, held in dPURCHASEPRICEHP.
                                 strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[5].ToString();
                                 if (strPURCHASEPRICE.Contains("$"))
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[5].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[5].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPHP = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEHP = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
 
                             double C47 = objMELRONIXFormulas.GetI93(diAirtemp);
@@ -1335,7 +1308,7 @@ namespace DalroVia
                             // Cost of ownership for Heated Purge: controls, purge air and heater
                             // cost per year, times the lifecycle years, plus the purchase price
                             // once.
-                            double dANNUALOPERCOST = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH + dHEATERELECTRICCOST) * dlifecycleyears + dCOST_OF_OWNERSHIPHP;
+                            double dANNUALOPERCOST = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH + dHEATERELECTRICCOST) * dlifecycleyears + dPURCHASEPRICEHP;
                             dANNUALOPERCOST = Math.Round(dANNUALOPERCOST, 2);
                             double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC) * dlifecycleyears;
 
@@ -1367,7 +1340,7 @@ namespace DalroVia
                                 table.Rows[22][5] = string.Format("$ {0}", dHEATERELECTRICCOST);
                                 table.Rows[23][5] = "N/A";
                                 table.Rows[24][5] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTH + dHEATERELECTRICCOST, 2));
-                                table.Rows[25][5] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHP);
+                                table.Rows[25][5] = string.Format("$ {0}", dPURCHASEPRICEHP);
                                 table.Rows[26][5] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
                             }
@@ -1398,7 +1371,7 @@ namespace DalroVia
                                 table.Rows[22][5] = "N/A";
                                 table.Rows[23][5] = "N/A";
                                 table.Rows[24][5] = "N/A";
-                                table.Rows[25][5] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHP);
+                                table.Rows[25][5] = string.Format("$ {0}", dPURCHASEPRICEHP);
                                 table.Rows[26][5] = "N/A";
                             }
                         }
@@ -1429,7 +1402,7 @@ namespace DalroVia
                             double dBLOWERBLOWERHP = System.Convert.ToDouble(DataRowDryer["BlowerBlowerHP"]);
                             double dHTHEATUSED = System.Convert.ToDouble(DataRowDryer["HeatedHeaterKW"]);
                             double dBLOWERHEATERKW = System.Convert.ToDouble(DataRowDryer["BlowerHeaterKW"]);
-                            double dCOST_OF_OWNERSHIPHO = 0.0;
+                            double dPURCHASEPRICEHO = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
@@ -1441,7 +1414,7 @@ namespace DalroVia
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[6].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[6].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPHO = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEHO = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
 
                             double C47 = objMELRONIXFormulas.GetI93(diAirtemp);
@@ -1516,7 +1489,7 @@ namespace DalroVia
                             // Cost of ownership for Heated Purge MLC: controls, load-controlled
                             // purge and load-controlled heater per year, times the lifecycle
                             // years, plus the purchase price once.
-                            double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC) * dlifecycleyears + dCOST_OF_OWNERSHIPHO;
+                            double dANNUALOPERCOSTWMLC = (dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC) * dlifecycleyears + dPURCHASEPRICEHO;
 
                             dANNUALOPERCOSTWMLC = Math.Round(dANNUALOPERCOSTWMLC, 2);
                             if (DataRowDryer[0] == "GOOD")
@@ -1547,7 +1520,7 @@ namespace DalroVia
                                 table.Rows[22][6] = string.Format("$ {0}", dHEATERELECTRICCOSTMLC);
                                 table.Rows[23][6] = "N/A";
                                 table.Rows[24][6] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dCOMPRESSEDAIRCOSTHWMLC + dHEATERELECTRICCOSTMLC, 2));
-                                table.Rows[25][6] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
+                                table.Rows[25][6] = string.Format("$ {0}", dPURCHASEPRICEHO);
                                 table.Rows[26][6] = string.Format("$ {0}", dANNUALOPERCOSTWMLC);
                                 break;
                             }
@@ -1578,7 +1551,7 @@ namespace DalroVia
                                 table.Rows[22][6] = "N/A";
                                 table.Rows[23][6] = "N/A";
                                 table.Rows[24][6] = "N/A";
-                                table.Rows[25][6] = string.Format("$ {0}", dCOST_OF_OWNERSHIPHO);
+                                table.Rows[25][6] = string.Format("$ {0}", dPURCHASEPRICEHO);
                                 table.Rows[26][6] = "N/A";
                             }
                         }
@@ -1616,19 +1589,19 @@ namespace DalroVia
                             double dHTHEATUSED = System.Convert.ToDouble(DataRowDryer["HeatedHeaterKW"]);
                             double dBLOWERHEATERKW = System.Convert.ToDouble(DataRowDryer["BlowerHeaterKW"]);
 
-                            double dCOST_OF_OWNERSHIPBP = 0.0;
+                            double dPURCHASEPRICEBP = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
                             {
                                 // Purchase price for Blower Purge, column 7 of the PURCHASE PRICE
-                                // row, held in dCOST_OF_OWNERSHIPBP.
+                                // row, held in dPURCHASEPRICEBP.
                                 strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[7].ToString();
                                 if (strPURCHASEPRICE.Contains("$"))
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[7].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[7].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPBP = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEBP = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
 
                             double C47 = objMELRONIXFormulas.GetI93(diAirtemp);
@@ -1693,7 +1666,7 @@ namespace DalroVia
                             // Cost of ownership for Blower Purge: controls, blower and heater cost
                             // per year, times the lifecycle years, plus the purchase price once.
                             // Each part is rounded to cents before the sum.
-                            double dANNUALOPERCOST = (dDRYERCONTROLS + dBLOWERELECTRICCOST + dHEATERELECTRICCOSTBP) * dlifecycleyears + dCOST_OF_OWNERSHIPBP;
+                            double dANNUALOPERCOST = (dDRYERCONTROLS + dBLOWERELECTRICCOST + dHEATERELECTRICCOSTBP) * dlifecycleyears + dPURCHASEPRICEBP;
                             dANNUALOPERCOST = Math.Round(dANNUALOPERCOST, 2);
                             double dANNUALOPERCOSTMLC = (dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP) * dlifecycleyears;
 
@@ -1725,7 +1698,7 @@ namespace DalroVia
                                 table.Rows[22][7] = string.Format("$ {0}", dHEATERELECTRICCOSTBP);
                                 table.Rows[23][7] = string.Format("$ {0}", dBLOWERELECTRICCOST);
                                 table.Rows[24][7] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dBLOWERELECTRICCOST + dHEATERELECTRICCOSTBP, 2));
-                                table.Rows[25][7] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
+                                table.Rows[25][7] = string.Format("$ {0}", dPURCHASEPRICEBP);
                                 table.Rows[26][7] = string.Format("$ {0}", dANNUALOPERCOST);
                                 break;
                             }
@@ -1757,7 +1730,7 @@ namespace DalroVia
                                 table.Rows[22][7] = "N/A";
                                 table.Rows[23][7] = "N/A";
                                 table.Rows[24][7] = "N/A";
-                                table.Rows[25][7] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
+                                table.Rows[25][7] = string.Format("$ {0}", dPURCHASEPRICEBP);
                                 table.Rows[26][7] = "N/A";
                             }
                         }
@@ -1791,7 +1764,7 @@ namespace DalroVia
                             double dBLOWERHEATERKW = System.Convert.ToDouble(DataRowDryer["BlowerHeaterKW"]);
 
 
-                            double dCOST_OF_OWNERSHIPBP = 0.0;
+                            double dPURCHASEPRICEBP = 0.0;
                             string strPURCHASEPRICE = string.Empty;
 
                             for (int x = 1; x < dgrdEnergySavings.Columns.Count; x++)
@@ -1803,7 +1776,7 @@ namespace DalroVia
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[8].ToString().Substring(1);
                                 else
                                     strPURCHASEPRICE = (dgrdEnergySavings.Items[25] as DataRowView).Row[8].ToString().Substring(0);
-                                dCOST_OF_OWNERSHIPBP = System.Convert.ToDouble(strPURCHASEPRICE);
+                                dPURCHASEPRICEBP = System.Convert.ToDouble(strPURCHASEPRICE);
                             }
 
                             double C47 = objMELRONIXFormulas.GetI93(diAirtemp);
@@ -1866,7 +1839,7 @@ namespace DalroVia
                             // Cost of ownership for Blower Purge MLC: controls, load-controlled
                             // blower and load-controlled heater per year, times the lifecycle
                             // years, plus the purchase price once.
-                            double dANNUALOPERCOSTMLC = (dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP) * dlifecycleyears + dCOST_OF_OWNERSHIPBP;
+                            double dANNUALOPERCOSTMLC = (dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP) * dlifecycleyears + dPURCHASEPRICEBP;
                             dANNUALOPERCOSTMLC = Math.Round(dANNUALOPERCOSTMLC, 2);
                             if (DataRowDryer[0] == "GOOD")
                             {
@@ -1896,7 +1869,7 @@ namespace DalroVia
                                 table.Rows[22][8] = string.Format("$ {0}", dHEATERELECTRICCOSTMLCBP);
                                 table.Rows[23][8] = string.Format("$ {0}", dBLOWERELECTRICCOSTMLC);
                                 table.Rows[24][8] = string.Format("$ {0}", Math.Round(dDRYERCONTROLS + dBLOWERELECTRICCOSTMLC + dHEATERELECTRICCOSTMLCBP, 2));
-                                table.Rows[25][8] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
+                                table.Rows[25][8] = string.Format("$ {0}", dPURCHASEPRICEBP);
                                 table.Rows[26][8] = string.Format("$ {0}", dANNUALOPERCOSTMLC);
                                 break;
                             }
@@ -1928,7 +1901,7 @@ namespace DalroVia
                                 table.Rows[22][8] = "N/A";
                                 table.Rows[23][8] = "N/A";
                                 table.Rows[24][8] = "N/A";
-                                table.Rows[25][8] = string.Format("$ {0}", dCOST_OF_OWNERSHIPBP);
+                                table.Rows[25][8] = string.Format("$ {0}", dPURCHASEPRICEBP);
                                 table.Rows[26][8] = "N/A";
                             }
                         }
@@ -1943,7 +1916,7 @@ namespace DalroVia
                         Style st = new Style(typeof(DataGridCell));
                         st.Setters.Add(new Setter(System.Windows.Controls.Control.FontWeightProperty, FontWeights.Bold));
                         this.dgrdEnergySavings.Columns[0].CellStyle = st;
-                        dgrdEnergySavings.BorderBrush = (System.Windows.Media.Brush)System.Windows.Media.Brushes.Black;
+                        dgrdEnergySavings.BorderBrush = System.Windows.Media.Brushes.Black;
                         // Every dryer column starts hidden and only those whose ListBox item is
                         // selected are shown. With nothing selected only the label column remains,
                         // and the PDF then has a single column.
@@ -1973,7 +1946,7 @@ namespace DalroVia
                         // The export button appears only after a table is bound, because the
                         // export handler casts ItemsSource to DataView.
                         btnExportToPDF.Visibility = System.Windows.Visibility.Visible;
-                        gcGlobalConfiguration.SendLogs(Convert.ToString("End of Energy Calculation-Button Calculate event"));
+                        gcGlobalConfiguration.SendLogs("End of Energy Calculation-Button Calculate event");
                     }
                 }
             }
@@ -2040,7 +2013,7 @@ namespace DalroVia
                 // that binding.
                 btnExportToPDF.Visibility = System.Windows.Visibility.Hidden; 
 
-                gcGlobalConfiguration.SendLogs(Convert.ToString("End of Energy Calculation-Window Load event"));
+                gcGlobalConfiguration.SendLogs("End of Energy Calculation-Window Load event");
             }
             catch (Exception ex)
             {
