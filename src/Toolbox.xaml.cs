@@ -152,8 +152,7 @@ namespace DalroVia
                 grpArea.Visibility = Visibility.Hidden;
                 grpVolume.Visibility = Visibility.Hidden;
                 grpbox.Visibility = Visibility.Visible;
-                Thickness posTE = new Thickness(70, 205, 0, 0);
-                grpbox.Margin = posTE;
+                grpbox.Margin = new Thickness(70, 205, 0, 0);
             }
             catch (Exception err)
             {
@@ -250,7 +249,7 @@ namespace DalroVia
 
         private bool blGetValidationFlow()
         {
-            if (txtCufeetpmin.Text == string.Empty && txtCumeterpsec.Text == string.Empty && txtlitrspmin.Text == string.Empty && txtCumetersphour.Text == string.Empty)
+            if (txtCufeetpmin.Text == string.Empty && txtCufeetpsec.Text == string.Empty && txtCumeterpmin.Text == string.Empty && txtCumetersphour.Text == string.Empty)
             {
                 System.Windows.MessageBox.Show("Please enter Valid input", "MELRONIXPro 3.1", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
@@ -388,15 +387,13 @@ namespace DalroVia
                     double PoundMass = 0;
                     if (txtkilograms.Text != string.Empty)
                     {
-                        // Kilograms holds the value converted to pounds here, and PoundMass in the
-                        // other branch holds kilograms.
-                        Kilograms = objMelronixFormulas.GetWeightConversion("Kilograms", "Pound", txtkilograms.Text);
-                        txtpound.Text = Convert.ToString(Math.Round(Kilograms, 2));
+                        PoundMass = objMelronixFormulas.GetWeightConversion("Kilograms", "Pound", txtkilograms.Text);
+                        txtpound.Text = Convert.ToString(Math.Round(PoundMass, 2));
                     }
                     else
                     {
-                        PoundMass = objMelronixFormulas.GetWeightConversion("Pound", "Kilograms", txtpound.Text);
-                        txtkilograms.Text = Convert.ToString(Math.Round(PoundMass, 2));
+                        Kilograms = objMelronixFormulas.GetWeightConversion("Pound", "Kilograms", txtpound.Text);
+                        txtkilograms.Text = Convert.ToString(Math.Round(Kilograms, 2));
                     }
                 }
                 else if (radPower.IsChecked == true)
@@ -434,39 +431,36 @@ namespace DalroVia
                     blGetValidationFlow();
                     double Cufeetpsec = 0;
                     double Cumeterpmin = 0, Cumeterphour = 0, Cufeetpmin = 0;
-                    // The flow box names do not match their contents. txtCumeterpsec holds cubic
-                    // feet per second ("Cufeetpsec"), and txtlitrspmin holds cubic meters per
-                    // minute ("Cumeterpmin"), as their labels and unit keys show.
                     if (txtCufeetpmin.Text != string.Empty)
                     {
                         Cufeetpsec = objMelronixFormulas.GetFlowConversion("Cufeetpmin", "Cufeetpsec", txtCufeetpmin.Text);
                         Cumeterpmin = objMelronixFormulas.GetFlowConversion("Cufeetpmin", "Cumeterpmin", txtCufeetpmin.Text);
                         Cumeterphour = objMelronixFormulas.GetFlowConversion("Cufeetpmin", "Cumeterphour", txtCufeetpmin.Text);
 
-                        txtCumeterpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
-                        txtlitrspmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
+                        txtCufeetpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
+                        txtCumeterpmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
                         txtCumetersphour.Text = Convert.ToString(Math.Round(Cumeterphour, 2));
                     }
-                    else if (txtCumeterpsec.Text != string.Empty)
+                    else if (txtCufeetpsec.Text != string.Empty)
                     {
-                        Cufeetpmin = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cufeetpmin", txtCumeterpsec.Text);
-                        Cumeterpmin = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cumeterpmin", txtCumeterpsec.Text);
-                        Cumeterphour = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cumeterphour", txtCumeterpsec.Text);
+                        Cufeetpmin = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cufeetpmin", txtCufeetpsec.Text);
+                        Cumeterpmin = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cumeterpmin", txtCufeetpsec.Text);
+                        Cumeterphour = objMelronixFormulas.GetFlowConversion("Cufeetpsec", "Cumeterphour", txtCufeetpsec.Text);
 
                         txtCufeetpmin.Text = Convert.ToString(Math.Round(Cufeetpmin, 2));
-                        txtlitrspmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
+                        txtCumeterpmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
                         txtCumetersphour.Text = Convert.ToString(Math.Round(Cumeterphour, 2));
                     }
-                    else if (txtlitrspmin.Text != string.Empty)
+                    else if (txtCumeterpmin.Text != string.Empty)
                     {
                         // "CuMeterspmin" is spelled differently from the "Cumeterpmin" target key
                         // used elsewhere. Both spellings are passed as written.
-                        Cufeetpmin = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cufeetpmin", txtlitrspmin.Text);
-                        Cufeetpsec = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cufeetpsec", txtlitrspmin.Text);
-                        Cumeterphour = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cumeterphour", txtlitrspmin.Text);
+                        Cufeetpmin = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cufeetpmin", txtCumeterpmin.Text);
+                        Cufeetpsec = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cufeetpsec", txtCumeterpmin.Text);
+                        Cumeterphour = objMelronixFormulas.GetFlowConversion("CuMeterspmin", "Cumeterphour", txtCumeterpmin.Text);
 
                         txtCufeetpmin.Text = Convert.ToString(Math.Round(Cufeetpmin, 2));
-                        txtCumeterpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
+                        txtCufeetpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
                         txtCumetersphour.Text = Convert.ToString(Math.Round(Cumeterphour, 2));
                     }
                     else
@@ -476,8 +470,8 @@ namespace DalroVia
                         Cumeterpmin = objMelronixFormulas.GetFlowConversion("Cumeterphour", "Cumeterpmin", txtCumetersphour.Text);
 
                         txtCufeetpmin.Text = Convert.ToString(Math.Round(Cufeetpmin, 2));
-                        txtCumeterpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
-                        txtlitrspmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
+                        txtCufeetpsec.Text = Convert.ToString(Math.Round(Cufeetpsec, 2));
+                        txtCumeterpmin.Text = Convert.ToString(Math.Round(Cumeterpmin, 2));
                     }
                 }
                 else if (radPressure.IsChecked == true)
@@ -729,7 +723,7 @@ namespace DalroVia
                     double DeltaPcond = Convert.ToDouble(txtDeltaPcond.Text);    //(DeltaP1)
                     // Arguments go as the Condition 1 flow, pressure, temperature and known drop,
                     // followed by the Condition 2 flow, pressure and temperature.
-                    double PressureDrop = Convert.ToDouble(objMelronixFormulas.GetPressureDrop(AirFlowC1, AirPressureC1, AirTempC1, DeltaPcond, AirFlowC2, AirPressureC2, AirTempC2));
+                    double PressureDrop = objMelronixFormulas.GetPressureDrop(AirFlowC1, AirPressureC1, AirTempC1, DeltaPcond, AirFlowC2, AirPressureC2, AirTempC2);
                     PressureDrop = Math.Round(PressureDrop, 2);
                     txtPressureDrop.Text = Convert.ToString(PressureDrop);
                     btnResetpd.IsEnabled = true;
@@ -821,8 +815,8 @@ namespace DalroVia
                     // The inlet side runs the same way from inlet temperature and pressure through
                     // E34 and E35 to B46, B47, B49, B50 and B52. Humidity is applied only on this
                     // side, in C52.
-                    double E34 = objMelronixFormulas.GetE34(Convert.ToDouble(Ti1));
-                    double E35 = objMelronixFormulas.GetE35(Convert.ToDouble(Pi1));
+                    double E34 = objMelronixFormulas.GetE34(Ti1);
+                    double E35 = objMelronixFormulas.GetE35(Pi1);
                     double B68 = objMelronixFormulas.GetB68(Tabs);
                     double B69 = objMelronixFormulas.GetB69(Tabs);
                     double B71 = objMelronixFormulas.GetB71(Od51, B69, B68);
@@ -896,8 +890,8 @@ namespace DalroVia
                 txtC.Text = string.Empty;
 
                 txtCufeetpmin.Text = string.Empty;
-                txtCumeterpsec.Text = string.Empty;
-                txtlitrspmin.Text = string.Empty;
+                txtCufeetpsec.Text = string.Empty;
+                txtCumeterpmin.Text = string.Empty;
                 txtCumetersphour.Text = string.Empty;
 
                 ((System.Windows.Controls.Button)sender).IsEnabled = false;
@@ -1066,8 +1060,7 @@ namespace DalroVia
             // work area so the viewer sizing in winToolbox_SizeChanged follows the maximized
             // window. For example, a 1920 x 1040 work area gives Height 1014, Width 1920 and a
             // 1912 x 988 viewer.
-            WindowState winState = WindowState;
-            if (winState == WindowState.Maximized)
+            if (WindowState == WindowState.Maximized)
             {
                 this.Height = (System.Windows.SystemParameters.WorkArea.Height) - 26;
                 this.Width = (System.Windows.SystemParameters.WorkArea.Width);
